@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using System.Security.Cryptography;
+using Migrator.Views;
+using Migrator.Common;
+using Migrator.Connectors;
+using Decorator = Migrator.Common.Decorators.Decorator;
+
+namespace Migrator.Views
+{
+    /// <summary>
+    /// Tree node for a LiveLink document that keeps its source item and parent folder node.
+    /// </summary>
+    public class LLDocumentNode : TreeNode
+    {
+        #region Fields
+
+        private LiveLinkNode _fileInfo;
+        private LLFolderNode _directoryNode;
+
+        #endregion Fields
+    }
+}
