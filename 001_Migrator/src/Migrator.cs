@@ -4,7 +4,7 @@ using Migrator.Dialogs;
 
 namespace Migrator
 {
-  public static class Migrator
+  public static class Program
   {
     public static MainFrame mFrame;
 

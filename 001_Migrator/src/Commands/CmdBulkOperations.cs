@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Microsoft.SharePoint.Client;
-using Migrator.Common.Exceptions;
 using Migrator.Connectors;
 using Migrator.Views;
 using Migrator.Common;

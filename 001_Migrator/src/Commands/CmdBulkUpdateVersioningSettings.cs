@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Migrator.Common.Exceptions;
 using Microsoft.SharePoint.Client;
 using Migrator.Connectors;
 using Migrator.Views;

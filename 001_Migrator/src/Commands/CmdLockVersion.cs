@@ -1,5 +1,4 @@
 using System;
-using Migrator.Controls;
 using System.Windows.Forms;
 using Migrator.Common;
 using System.Runtime.CompilerServices;

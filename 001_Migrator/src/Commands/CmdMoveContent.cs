@@ -6,7 +6,7 @@ using Migrator.Dialogs;
 using Migrator.Common;
 using System.Threading;
 using Migrator.Views;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 using ZetaLongPaths;
 
 namespace Migrator.Commands

@@ -4,7 +4,6 @@ using Migrator.Common;
 using System;
 using System.Diagnostics;
 using System.IO;
-using Migrator.DAL;
 using System.Windows.Forms;
 using ZetaLongPaths;
 using ZetaLongPaths.Native;

@@ -638,7 +638,7 @@ namespace Migrator.Common
                 return ZlpPathHelper.GetExtension(MakeValidFSFileName(path));
             }
         }
-        public static string GetFileNameSafe(string path)
+        public static string GetFileNameSafe(this string path)
         {
             try
             {
@@ -649,7 +649,7 @@ namespace Migrator.Common
                 return ZlpPathHelper.GetFileNameFromFilePath(MakeValidFSFileName(path));
             }
         }
-        public static string GetFileNameWithoutExtensionSafe(string path)
+        public static string GetFileNameWithoutExtensionSafe(this string path)
         {
             try
             {

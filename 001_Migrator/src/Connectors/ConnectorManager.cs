@@ -392,7 +392,7 @@ namespace Migrator.Connectors
 				if (nextItem is SharePointNode && !((SharePointNode)nextItem).IsContainer)
 				{
 					iCount++;
-					callback.IncreaseCheckedOutDocs(1);
+					callback.IncreaseCheckedOutDocs(1, 0);
 					SharePointNode node = (nextItem as SharePointNode)!;
 					if (node!.IsReserved)
 					{
@@ -427,7 +427,7 @@ namespace Migrator.Connectors
 				if (nextItem is SharePointNode && !((SharePointNode)nextItem).IsContainer)
 				{
 					iCount++;
-					callback.IncreaseReportCheckedOutDocs(1);
+					callback.IncreaseReportCheckedOutDocs(1, 0);
 					SharePointNode node = (nextItem as SharePointNode)!;
 					if (node!.IsReserved)
 					{

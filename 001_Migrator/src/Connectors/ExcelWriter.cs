@@ -1,6 +1,6 @@
 using ClosedXML.Excel;
 using Migrator.Common;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Data;

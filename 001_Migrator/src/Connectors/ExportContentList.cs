@@ -1,5 +1,5 @@
 using Migrator.Common;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

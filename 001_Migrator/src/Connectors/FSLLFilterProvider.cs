@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 
 namespace Migrator.Connectors
 {

@@ -8,7 +8,7 @@ using log4net;
 using Migrator.Settings;
 using Migrator.DataBase;
 using Migrator.Common;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 
 namespace Migrator.Connectors
 {

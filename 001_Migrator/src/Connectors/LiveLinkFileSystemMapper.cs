@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Globalization;
-using Microsoft.SharePoint.Client;
 
 namespace Migrator.Connectors
 {

@@ -8,15 +8,6 @@ using Migrator.Common;
 namespace Migrator.Connectors {
     public static class SharePointNodeExtensions {
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static bool IsRootOfTenantAdminSite(this SharePointNode spNode) {
-            // All conditions must hold: a null node, an empty path, a node that is not a site, or
-            // a site that is not a root always gives false.
-            if (spNode != null && spNode.IsSPSite && spNode.IsRoot && !string.IsNullOrEmpty(spNode.FullPath) && spNode.FullPath.Contains(SpConstants.AdminSiteDetection)) {
-                return true;
-            }
-            return false;
-        }
 
     }
     /// <summary>

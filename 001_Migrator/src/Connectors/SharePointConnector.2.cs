@@ -10,8 +10,7 @@ using ZetaLongPaths;
 using Migrator.Common;
 using Migrator.Settings;
 using Migrator.DataBase;
-using Migrator.LicenseUtil.Configuration;
-using Migrator.Admin;
+using static Migrator.LicenseUtil.Configuration;
 using Microsoft.SharePoint.Client.Taxonomy;
 using Microsoft.SharePoint.Client.UserProfiles;
 

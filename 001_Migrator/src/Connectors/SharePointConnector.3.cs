@@ -9,8 +9,7 @@ using Migrator.Common.Extensions;
 using Migrator.Common;
 using Migrator.Settings;
 using Migrator.DataBase;
-using Migrator.LicenseUtil.Configuration;
-using Migrator.FSConnector;
+using static Migrator.LicenseUtil.Configuration;
 using ZetaLongPaths;
 
 namespace Migrator.Connectors

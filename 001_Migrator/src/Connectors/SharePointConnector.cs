@@ -2,12 +2,10 @@ using log4net;
 using Microsoft.SharePoint.Client;
 using Microsoft.SharePoint.Client.UserProfiles;
 using Microsoft.SharePoint.Client.Utilities;
-using Microsoft.SharePoint.Client.Workflow;
 using Migrator.ClaimsAuth;
 using Migrator.Common;
 using Migrator.Common.Extensions;
 using Migrator.DataBase;
-using Migrator.GUI;
 using Migrator.Settings;
 using System;
 using System.Collections.Generic;
@@ -16,7 +14,6 @@ using System.Net;
 using System.Net.Security;
 using System.Security;
 using System.Xml.Linq;
-using static Migrator.Common.Extensions.XRequestExecutorFactory;
 
 namespace Migrator.Connectors
 {

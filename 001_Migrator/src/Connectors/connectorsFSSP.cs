@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Migrator.Framework;
-using Migrator.Helpers;
 
-using Migrator.Providers;
-using Migrator.Producers; 
-using Migrator.Events;
 
 using log4net;
 
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 
 
 

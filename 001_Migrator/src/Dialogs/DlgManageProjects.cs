@@ -5,6 +5,7 @@ using Migrator.DataBase;
 using ListViewSorter;
 using System.Collections.Generic;
 using Migrator.LicenseUtil;
+using static Migrator.LicenseUtil.Configuration;
 
 namespace Migrator.Dialogs
 {
@@ -152,11 +153,11 @@ namespace Migrator.Dialogs
 
                 // Any other SOLRIFEN type (for example Veeva) keeps the default ImageIndex of -1 and
                 // shows no icon.
-                if (prj.RightSOLRIFENType == SOLRIFENType.OpenText)
+                if (prj.RightSOLRIFENType == (int)SOLRIFENType.OpenText)
                 {
                     item.ImageIndex = 1;
                 }
-                else if (prj.RightSOLRIFENType == SOLRIFENType.SharePoint)
+                else if (prj.RightSOLRIFENType == (int)SOLRIFENType.SharePoint)
                 {
                     if (prj.IsSPOnline)
                         item.ImageIndex = 2;
@@ -258,7 +259,7 @@ namespace Migrator.Dialogs
                 m_SelectedProject = m_prjManager.GetProjectByID(projectID);
 
                 // Own permission required
-                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == SOLRIFENType.OpenText)
+                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == (int)SOLRIFENType.OpenText)
                 {
                     if (!Configuration.IsLLActive())
                     {
@@ -266,7 +267,7 @@ namespace Migrator.Dialogs
                     }
                 }
                 // Own permission required
-                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == SOLRIFENType.SharePoint)
+                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == (int)SOLRIFENType.SharePoint)
                 {
                     if (!Configuration.IsSPActive())
                     {
@@ -274,7 +275,7 @@ namespace Migrator.Dialogs
                     }
                 }
                 // Own permission required
-                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == SOLRIFENType.Veeva)
+                if (m_SelectedProject != null && m_SelectedProject.RightSOLRIFENType == (int)SOLRIFENType.Veeva)
                 {
                     if (!Configuration.IsVVActive())
                     {
@@ -319,7 +320,7 @@ namespace Migrator.Dialogs
 
                 // Only SharePoint connections have an edit dialog. For other types, Edit does
                 // nothing.
-                if (m_SelectedProject.RightSOLRIFENType == SOLRIFENType.SharePoint)
+                if (m_SelectedProject.RightSOLRIFENType == (int)SOLRIFENType.SharePoint)
                 {
                     // Open the dialog box for editing the connection properties
                     DlgEditSharePointProject dlg = new DlgEditSharePointProject(m_SelectedProject);

@@ -2,11 +2,9 @@ using System.Windows.Forms;
 
 using ZetaLongPaths;
 using ClosedXML.Excel;
-using SettingsWizard;
 
 using Migrator.Dialogs;
 using Migrator.Common;
-using Migrator.ListViewSorter;
 
 namespace Migrator.Views
 {
@@ -98,6 +96,7 @@ namespace Migrator.Views
       SP_REPORT_STORAGE,
       SP_REPORT_STORAGE_SITE,
       SP_REPORT_EXTERNAL_SHARING,
+      NONE = 0,
     }
   }
 }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Collections;
 
-using Migrator.ListViewSorter;
+using ListViewSorter;
 using ZetaLongPaths;
 
 namespace Migrator.Views

@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using Migrator.Views;
 using Migrator.Common;
 using Migrator.Connectors;
-using Decorator = Migrator.Common.Decorators.Decorator;
 
 namespace Migrator.Views
 {

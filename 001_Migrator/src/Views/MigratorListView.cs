@@ -11,7 +11,7 @@ using Migrator.Connectors;
 
 using Migrator.DataBase;
 using Migrator.Dialogs;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 using Migrator.Commands.BulkOperations;
 using Migrator.Commands.Reports;
 using log4net;

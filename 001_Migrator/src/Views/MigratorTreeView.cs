@@ -4,13 +4,12 @@ using System.Windows.Forms;
 using Migrator.Commands;
 using Migrator.Dialogs;
 using Migrator.Common;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
 using Migrator.DataBase;
 using System.Drawing;
 using Microsoft.SharePoint.Client;
 using Migrator.Commands.BulkOperations;
 using Migrator.Commands.Reports;
-using Migrator.Cloud;
 
 namespace Migrator.Views
 {

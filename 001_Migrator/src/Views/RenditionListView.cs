@@ -1,8 +1,7 @@
 using Migrator.Dialogs;
-using Migrator.FolderStructure;
-using Migrator.Connectors.LiveLink;
 using Migrator.LicenseUtil;
-using Migrator.LicenseUtil.Configuration;
+using static Migrator.LicenseUtil.Configuration;
+using static Migrator.Views.AbstractView;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -5,6 +5,7 @@ namespace Migrator.Views
     using Migrator.Connectors;
     using Migrator.Dialogs;
     using Migrator.LicenseUtil;
+    using static Migrator.Views.AbstractView;
     using System;
     using System.Windows.Forms;
     using ZetaLongPaths;

@@ -9,7 +9,6 @@ using Migrator.Dialogs;
 using Migrator.Views;
 using Migrator.Settings;
 using Migrator.DataBase;
-using Migrator.Security;
 
 using Microsoft.SharePoint.Client;
 

@@ -10,10 +10,8 @@ using Microsoft.SharePoint.Client;
 
 using Migrator.Common;
 using Migrator.DataBase;
-using Migrator.Security;
 using Migrator.Settings;
 using Migrator.Connectors;
-using Migrator.Client;
 using Migrator.Views;
 using Migrator.Dialogs;
 

@@ -11,7 +11,6 @@ using Migrator.Common;
 using Migrator.Connectors;
 using Migrator.Dialogs;
 using Migrator.Views;
-using Migrator.Security;
 using Migrator.Settings;
 
 

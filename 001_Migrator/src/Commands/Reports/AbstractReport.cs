@@ -4,7 +4,6 @@ using Migrator.Connectors;
 using Migrator.Dialogs;
 using Migrator.Properties;
 using System.Windows.Forms;
-using SettingsWizard;
 using Migrator.Settings;
 using System.Xml.Serialization;
 using log4net.Repository.Hierarchy;

@@ -108,11 +108,11 @@ namespace Migrator.Commands.Reports
                     // Closing the progress window cancels the scan, so the window's close button
                     // acts as the cancel control.
                     progressWindow.FormClosing += (s, args) => cts.Cancel();
-                    progressWindow.Shown += (s, e) => CenterToOwner(progressWindow, Migrator.mFrame);
-                    progressWindow.Show(Migrator.mFrame);
+                    progressWindow.Shown += (s, e) => CenterToOwner(progressWindow, Program.mFrame);
+                    progressWindow.Show(Program.mFrame);
                     // The main frame is disabled by hand because the progress window is shown
                     // modeless so the awaited scan can run.
-                    Migrator.mFrame.Enabled = false;
+                    Program.mFrame.Enabled = false;
 
                    // Progress callbacks arrive on the UI thread and can come after the window has
                    // been closed and disposed, so they are dropped then.
@@ -139,7 +139,7 @@ namespace Migrator.Commands.Reports
                             {
                             progressWindow.Close();
                             }
-                        Migrator.mFrame.Enabled = true;
+                        Program.mFrame.Enabled = true;
                         }
                     }
 
@@ -183,8 +183,8 @@ namespace Migrator.Commands.Reports
             finally
                 {
                 // Restores the frame if an exception skipped the inner finally.
-                if (Migrator.mFrame.Enabled == false)
-                    Migrator.mFrame.Enabled = true;
+                if (Program.mFrame.Enabled == false)
+                    Program.mFrame.Enabled = true;
                 }
 
             return result;

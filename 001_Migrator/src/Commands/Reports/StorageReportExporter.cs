@@ -11,8 +11,8 @@ using System.Diagnostics;
 using System.Linq;
 using ClosedXML.Excel;
 using Migrator.Common;
+using Migrator.Connectors;
 using Migrator.Connectors.Data;
-using Migrator.DAL;
 
 namespace Migrator.Commands.Reports
 {

@@ -15,7 +15,7 @@ namespace Migrator.Common.Extensions
         /// positive, otherwise ArgumentOutOfRangeException is thrown.
         /// </summary>
         public static void ExecuteQueryWithRetry(this ClientRuntimeContext clientContext,
-        int retryCount,int delayTimeMs, string methodName, bool bThrow = false, bool bLog = true)
+        int retryCount,int delayTimeMs, string methodName, bool throwException = false, bool bLog = true)
         {
             int count = 0;
             string message = string.Empty;
@@ -70,10 +70,10 @@ namespace Migrator.Common.Extensions
                     }
                     else
                     {
-                        // Other web errors retry immediately without waiting unless bThrow is set,
+                        // Other web errors retry immediately without waiting unless throwException is set,
                         // and they end in the retry-exceeded exception below.
                         count++;
-                        if (bThrow)
+                        if (throwException)
                             throw;
                     }
                 }

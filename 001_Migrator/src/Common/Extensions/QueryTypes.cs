@@ -10,7 +10,8 @@ namespace Migrator.Common.Extensions
             All = 0,
             View,
 			Transfer,
-			DeleteVersion
+			DeleteVersion,
+			Preview
 		}
     }
 }

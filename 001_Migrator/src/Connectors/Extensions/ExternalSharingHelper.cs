@@ -1,10 +1,8 @@
 using Migrator.Connectors.Data;
-using Migrator.Connectors.Structure;
 using Microsoft.SharePoint.Client;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Microsoft.SharePoint.Client.Sharing;
 
 namespace Migrator.Connectors.Extensions
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Reflection;
 using Microsoft.SharePoint.Client;
-using Migrator.Connectors.Structure;
 using Migrator.Connectors.Extensions;
 using log4net;
-using static Migrator.Connectors.Extensions.SharePointListItemFields;
 
 namespace Migrator.Connectors.Modules
 {
