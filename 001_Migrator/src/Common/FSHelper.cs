@@ -494,6 +494,42 @@ namespace Migrator.Common
             return true;
         }
 
+        /// <summary>
+        /// Writes the title (when not empty), the authors and the modification date into the
+        /// document properties of an Office Open XML file. Other files hold no such properties and
+        /// give false, as does any error.
+        /// </summary>
+        public static bool SetFileMetadata(string strFullTargetPath, string strTitle, string[] authors, string strModDate)
+        {
+            try
+            {
+                string strExt = ZlpPathHelper.GetExtension(strFullTargetPath).ToLower();
+                if (Array.IndexOf(new string[] { ".docx", ".docm", ".xlsx", ".xlsm", ".pptx", ".pptm" }, strExt) < 0)
+                {
+                    return false;
+                }
+                DateTime dtModified = DateTime.Parse(strModDate);
+                string strAuthors = string.Join("; ", Array.FindAll(authors, a => !string.IsNullOrEmpty(a)));
+                using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(strFullTargetPath, FileMode.Open, FileAccess.ReadWrite))
+                {
+                    if (!string.IsNullOrEmpty(strTitle))
+                    {
+                        package.PackageProperties.Title = strTitle;
+                    }
+                    if (strAuthors.Length > 0)
+                    {
+                        package.PackageProperties.Creator = strAuthors;
+                    }
+                    package.PackageProperties.Modified = dtModified;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return true;
+        }
+
         public static bool SetLastModDateToFile(string strFullTargetPath, string enteredString, bool bUtc)
         {
             try

@@ -396,7 +396,7 @@ namespace Migrator.Connectors
                             // instead.
                             if(File.Exists(destPathFile))
                             {
-                                destPathFile = GetUniqueFileName(destPathFile);
+                                destPathFile = FSHelper.GetUniqueFileName(destPathFile);
                             }
                             // The dates are set after the move, on the final path. File.Move keeps
                             // the creation time of the temp file, so the creation date must be

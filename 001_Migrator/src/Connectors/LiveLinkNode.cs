@@ -103,6 +103,36 @@ namespace Migrator.Connectors
             Owner = llSource.Owner;
         }
 
+        /// <summary>
+        /// A document node for a rendition, so a rendition downloads like a document. The ID is
+        /// the rendition's document (ParentDocID).
+        /// </summary>
+        public LiveLinkNode(Rendition rendition)
+        {
+            m_strName = string.Empty;
+            m_strDescription = string.Empty;
+            m_strFileName = string.Empty;
+            m_strModDate = string.Empty;
+            m_strCreatedDate = string.Empty;
+            m_iMajor = -1;
+
+            ID = (int)rendition.ParentDocID;
+            VolumeID = (int)rendition.VolumeID;
+            Version = rendition.Version;
+            SubType = rendition.SubType;
+            Size = rendition.Size;
+            Name = rendition.FileName;
+            FileName = rendition.FileName;
+            Description = rendition.Description;
+            ModDate = rendition.ModDate;
+            CreateDate = rendition.CreatedDate;
+            FullPath = rendition.FullPath;
+            FileType = rendition.FileType;
+            Author = rendition.Author;
+            Owner = rendition.Owner;
+            IsRendition = true;
+        }
+
         public int ID
         {
             get

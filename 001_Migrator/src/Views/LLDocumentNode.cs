@@ -17,5 +17,15 @@ namespace Migrator.Views
         private LLFolderNode _directoryNode;
 
         #endregion Fields
+
+        public LLDocumentNode(LLFolderNode directoryNode, LiveLinkNode fileInfo)
+        {
+            _directoryNode = directoryNode;
+            _fileInfo = fileInfo;
+            Text = fileInfo.Name;
+            ImageIndex = directoryNode.TreeView.GetIconImageIndex(fileInfo.FileName);
+            SelectedImageIndex = ImageIndex;
+            directoryNode.Nodes.Add(this);
+        }
     }
 }

@@ -287,6 +287,48 @@ namespace Migrator.Views
         }
 
         /// <summary>
+        /// The root node of the tree.
+        /// </summary>
+        public LLFolderNode(LiveLinkTreeView tree, LiveLinkNode node)
+        {
+            _directoryInfo = node;
+            Text = node.Name;
+            SetImage();
+            tree.Nodes.Add(this);
+            Virtualize();
+        }
+
+        public LLFolderNode(LLFolderNode parent, LiveLinkNode node)
+        {
+            _directoryInfo = node;
+            Text = node.Name;
+            SetImage();
+            parent.Nodes.Add(this);
+            Virtualize();
+        }
+
+        /// <summary>
+        /// Picks the tree's icon for the kind of container; a plain folder shows open when selected.
+        /// </summary>
+        private void SetImage()
+        {
+            int iImage = LiveLinkTreeView.Folder;
+            int iSelected = LiveLinkTreeView.OpenFolder;
+            if (_directoryInfo.IsProject)
+                iImage = iSelected = LiveLinkTreeView.Project;
+            else if (_directoryInfo.IsHome)
+                iImage = iSelected = LiveLinkTreeView.myWS;
+            else if (_directoryInfo.IsEnterprise)
+                iImage = iSelected = LiveLinkTreeView.enterpriseWS;
+            else if (_directoryInfo.IsEmailFolder)
+                iImage = iSelected = LiveLinkTreeView.emailFolder;
+            else if (_directoryInfo.IsEmailContainer)
+                iImage = iSelected = LiveLinkTreeView.emailContainer;
+            ImageIndex = iImage;
+            SelectedImageIndex = iSelected;
+        }
+
+        /// <summary>
         /// A placeholder child makes the expand button show without querying the server for
         /// contents; any failure leaves the node without one.
         /// </summary>

@@ -210,6 +210,11 @@ namespace Migrator.Views
             }
         }
 
+        public ContextMenuStrip ContextMenu_LL_List
+        {
+            get { return m_ctxMenu_LL_List; }
+        }
+
         public ContextMenuStrip ContextMenu_SP_List
         {
             get { return m_ctxMenu_SP_List; }
