@@ -264,6 +264,38 @@ namespace Migrator.Connectors
             }
         }
 
+        /// <summary>
+        /// Keeps the newest nVersionToRemain versions of the file, the current version included, and
+        /// deletes the older ones. Errors are not caught here; the caller retries on throttling.
+        /// </summary>
+        private static void DeleteVersionOfFile(ClientContext ctx, SharePointNode spNode, int nVersionToRemain, out string strInfo)
+        {
+            strInfo = string.Empty;
+
+            File spFile = GetSharePointFile(spNode.URL, ctx.Web);
+            FileVersionCollection fileVersions = spFile.Versions;
+            ctx.Load(spFile);
+            ctx.Load(fileVersions);
+            ctx.ExecuteQuery();
+
+            // The collection holds the history, oldest first; the current version is the file itself.
+            List<string> lstLabels = fileVersions.Where(v => !v.IsCurrentVersion).Select(v => v.VersionLabel).ToList();
+            int nToDelete = lstLabels.Count - (nVersionToRemain - 1);
+            if (nToDelete <= 0)
+            {
+                strInfo = "No versions to delete";
+                return;
+            }
+
+            foreach (string strLabel in lstLabels.Take(nToDelete))
+            {
+                fileVersions.DeleteByLabel(strLabel);
+            }
+            ctx.ExecuteQuery();
+
+            strInfo = string.Format("{0} versions deleted", nToDelete);
+        }
+
         public static bool UpdateVersioningSettings(List<object> spNodes, VersioningDetails versioningDetails)
         {
             if (spNodes == null || spNodes.Count <= 0 || versioningDetails == null)

@@ -270,13 +270,6 @@ namespace Migrator.Connectors
                 return false;
             }
 
-            ClientContext localCTX = GetClientContextBySite(spNode.ParentSite);
-            Web localWeb = localCTX.Web;
-            File sfItem = GetSharePointFile(spNode.URL, localWeb);
-            localCTX.Load(sfItem);
-            localCTX.Load(sfItem.ListItemAllFields);
-            localCTX.ExecuteQuery();
-
             // The name is split at the last dot. For "/lib/Re#port.v1.docx" this gives base
             // "Re#port.v1" and extension ".docx". Without a dot, the extension is empty. Only the
             // base is cleaned.
@@ -312,40 +305,63 @@ namespace Migrator.Connectors
             }
             if (bChanged)
             {
-                try
-                {
-                    // Checkout is attempted only on versioned libraries and is skipped when the
-                    // node is already reserved.
-                    if (spNode.EnableVersioning && !spNode.IsReserved)
-                    {
-                        CheckOut(spNode);
-                    }
-                }catch(Exception ex)
-                {
-
-                }
-                try
-                {
-                    // FileDirRef is the file's folder URL, so the cleaned file stays in the same
-                    // folder. MoveTo is only queued here and is sent by the ExecuteQuery further
-                    // down.
-                    sfItem.MoveTo(sfItem.ListItemAllFields["FileDirRef"] + "/" + strReplace + strExtension, MoveOperations.Overwrite);
-                }catch(Exception exc)
-                {
-                    bChanged = false;
-                }
-                try
-                {
-                    if (spNode.EnableVersioning)
-                    {
-                        CheckIn(spNode);
-                    }
-                }catch(Exception exc)
-                {
-
-                }
-                localCTX.ExecuteQuery();
+                bChanged = RenameFile(spNode, strReplace + strExtension);
             }
+
+            return bChanged;
+        }
+
+        /// <summary>
+        /// Renames a document within its folder. An existing file of the new name is overwritten.
+        /// </summary>
+        public static bool RenameFile(SharePointNode spNode, string newName)
+        {
+            if (spNode == null || !spNode.IsDocument)
+            {
+                return false;
+            }
+
+            ClientContext localCTX = GetClientContextBySite(spNode.ParentSite);
+            Web localWeb = localCTX.Web;
+            File sfItem = GetSharePointFile(spNode.URL, localWeb);
+            localCTX.Load(sfItem);
+            localCTX.Load(sfItem.ListItemAllFields);
+            localCTX.ExecuteQuery();
+
+            bool bChanged = true;
+            try
+            {
+                // Checkout is attempted only on versioned libraries and is skipped when the
+                // node is already reserved.
+                if (spNode.EnableVersioning && !spNode.IsReserved)
+                {
+                    CheckOut(spNode);
+                }
+            }catch(Exception ex)
+            {
+
+            }
+            try
+            {
+                // FileDirRef is the file's folder URL, so the renamed file stays in the same
+                // folder. MoveTo is only queued here and is sent by the ExecuteQuery further
+                // down.
+                sfItem.MoveTo(sfItem.ListItemAllFields["FileDirRef"] + "/" + newName, MoveOperations.Overwrite);
+            }catch(Exception exc)
+            {
+                bChanged = false;
+            }
+            try
+            {
+                if (spNode.EnableVersioning)
+                {
+                    CheckIn(spNode);
+                }
+            }catch(Exception exc)
+            {
+
+            }
+            localCTX.ExecuteQuery();
 
             return bChanged;
         }
@@ -407,6 +423,28 @@ namespace Migrator.Connectors
             }
             return bChanged;
         }
+        /// <summary>
+        /// Renames a folder within its parent folder.
+        /// </summary>
+        public static bool RenameFolder(SharePointNode spNode, string newName)
+        {
+            if (spNode == null || !spNode.IsFolder || string.IsNullOrEmpty(newName))
+            {
+                return false;
+            }
+
+            ClientContext localCTX = GetClientContextBySite(spNode.ParentSite);
+            Folder sfItem = GetSharePointFolder(spNode.URL, localCTX.Web);
+            localCTX.Load(sfItem);
+            localCTX.ExecuteQuery();
+
+            string strParentUrl = sfItem.ServerRelativeUrl.Substring(0, sfItem.ServerRelativeUrl.LastIndexOf("/"));
+            sfItem.MoveTo(strParentUrl + "/" + newName);
+            localCTX.ExecuteQuery();
+
+            return true;
+        }
+
         private User GetCurrentUser()
         {
             // The user is cached after the first success. After a failure m_stUser stays null, so

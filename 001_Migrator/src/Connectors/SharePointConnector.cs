@@ -878,5 +878,54 @@ namespace Migrator.Connectors
 
             return folders;
         }
+
+
+        /// <summary>
+        /// Get the content of the root: the site collections of the tenant for a tenant admin root,
+        /// otherwise the sub-sites and document libraries of the root site.
+        /// </summary>
+        /// <returns></returns>
+        public static List<SharePointNode> GetContentInRoot()
+        {
+            SharePointNode spRootNode = new SharePointNode(ClientCTX.Url, "", RootTitle)
+            {
+                IsSPSite = true,
+                IsRoot = true,
+                FullPath = ClientCTX.Url
+            };
+            return GetSitesAndLibraries(spRootNode);
+        }
+
+
+        /// <summary>
+        /// Get the sub-sites of the site of the context as site nodes. Errors from the query are not
+        /// caught here, the callers retry on throttling.
+        /// </summary>
+        /// <param name="ctx"></param>
+        /// <returns></returns>
+        private static List<SharePointNode> GetSubSites(ClientContext ctx)
+        {
+            List<SharePointNode> sites = new List<SharePointNode>();
+
+            Web web = ctx.Web;
+            ctx.Load(web);
+            ctx.Load(web.Webs);
+            ctx.ExecuteQuery();
+
+            foreach (Web subWeb in web.Webs)
+            {
+                SharePointNode spn = new SharePointNode(subWeb.ServerRelativeUrl, web.ServerRelativeUrl, subWeb.Title)
+                {
+                    IsSPSite = true,
+                    ParentSite = ctx.Url,
+                    NumChildNodes = 1,
+                    ModDate = subWeb.LastItemModifiedDate.ToString(),
+                    FullPath = subWeb.Url
+                };
+                sites.Add(spn);
+            }
+
+            return sites;
+        }
     }
 }

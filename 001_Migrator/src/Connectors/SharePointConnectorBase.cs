@@ -185,6 +185,88 @@ namespace Migrator.Connectors
             return currentList;
         }
 
+        /// <summary>
+        /// Lists the files directly in the folder or library of the node. Errors from the queries
+        /// are not caught here; GetDocuments retries on throttling. With bAllVersions and the
+        /// download-all-versions setting, a versioned document is replaced by its version nodes.
+        /// </summary>
+        private static System.Collections.Generic.List<SharePointNode> GetDocumentsInternal(Microsoft.SharePoint.Client.ClientContext ctx, SharePointNode spCurrentNode,
+            bool bAllVersions, bool bGetAllFields)
+        {
+            System.Collections.Generic.List<SharePointNode> docs = new System.Collections.Generic.List<SharePointNode>();
+
+            Microsoft.SharePoint.Client.Folder folder = GetSharePointFolder(spCurrentNode.URL, ctx.Web);
+            Microsoft.SharePoint.Client.FileCollection files = folder.Files;
+            ctx.Load(files);
+            ctx.ExecuteQuery();
+            foreach (Microsoft.SharePoint.Client.File file in files)
+            {
+                ctx.Load(file.ListItemAllFields);
+            }
+            ctx.ExecuteQuery();
+
+            foreach (Microsoft.SharePoint.Client.File file in files)
+            {
+                Microsoft.SharePoint.Client.ListItem item = file.ListItemAllFields;
+                SharePointNode doc = new SharePointNode(file.ServerRelativeUrl, spCurrentNode.URL, file.Name);
+                doc.IsDocument = true;
+                doc.ParentSite = spCurrentNode.ParentSite;
+                if (bGetAllFields || GetFilterContainsCustomField())
+                    doc.SpNodeFieldValues = item.FieldValues;
+
+                doc.Title = GetStringValueFromListItem(item, "Title");
+                doc.FileType = GetStringValueFromListItem(item, "File_x0020_Type");
+                doc.FileName = file.Name;
+                if (doc.Title == "-")
+                    doc.Title = doc.FileName;
+                doc.Name = doc.Title;
+                doc.ModDate = GetStringValueFromListItem(item, "Modified");
+                doc.CreatedDateListItem = GetStringValueFromListItem(item, "Created");
+                doc.CreatedDate = doc.CreatedDateListItem;
+                if (IsSPOnline && file.IsPropertyAvailable("TimeLastModified"))
+                {
+                    doc.ModDateUtc = file.TimeLastModified.ToString();
+                }
+                doc.Author = GetLookUpValue(item, "Author");
+                doc.Editor = GetLookUpValue(item, "Editor");
+                doc.CheckedOutByUser = GetLookUpValue(item, "CheckoutUser");
+                doc.Size = file.Length;
+                doc.VersionLabel = file.UIVersionLabel;
+                doc.FullPath = file.ServerRelativeUrl;
+                doc.MINOR = file.MinorVersion;
+                doc.MAJOR = file.MajorVersion;
+                doc.IsReserved = (file.CheckOutType != Microsoft.SharePoint.Client.CheckOutType.None);
+                doc.Published = (file.Level == Microsoft.SharePoint.Client.FileLevel.Published);
+
+                // As in GetDocumentsByCaml, a folder passes on its ParentDWSId and a library its
+                // own ID.
+                if (spCurrentNode.IsFolder)
+                {
+                    doc.ParentDWSId = spCurrentNode.ParentDWSId;
+                }
+                else if (spCurrentNode.IsLibrary)
+                {
+                    doc.ParentDWSId = spCurrentNode.ID;
+                }
+
+                doc.EnableVersioning = spCurrentNode.EnableVersioning;
+                doc.AllowMinorVersions = spCurrentNode.AllowMinorVersions;
+                doc.ForceCheckOut = spCurrentNode.ForceCheckOut;
+                doc.ContentTypesEnabled = spCurrentNode.ContentTypesEnabled;
+
+                if (bAllVersions && doc.EnableVersioning && Migrator.Settings.SettingsReader.GetDownloadAllVersions())
+                {
+                    docs.AddRange(GetVersions(ref doc, false));
+                }
+                else
+                {
+                    docs.Add(doc);
+                }
+            }
+
+            return docs;
+        }
+
         public static System.Collections.Generic.List<SharePointNode> GetDocumentsByCaml(SharePointNode spCurrentNode)
         {
             return GetDocumentsByCaml(spCurrentNode, false);
@@ -415,6 +497,66 @@ namespace Migrator.Connectors
             }
 
             return GetSubFoldersByCaml(localCTX, list, spCurrentNode);
+        }
+
+        /// <summary>
+        /// Query the folders directly below the node by CAML, page by page. On an error the folders
+        /// read so far are returned.
+        /// </summary>
+        private static System.Collections.Generic.List<SharePointNode> GetSubFoldersByCaml(Microsoft.SharePoint.Client.ClientContext localCTX, Microsoft.SharePoint.Client.List list, SharePointNode spCurrentNode)
+        {
+            System.Collections.Generic.List<SharePointNode> folders = new System.Collections.Generic.List<SharePointNode>();
+            try
+            {
+                Microsoft.SharePoint.Client.CamlQuery queryItems = new Microsoft.SharePoint.Client.CamlQuery();
+                // FSObjType 1 keeps folder items; without Scope only the direct children are returned.
+                queryItems.ViewXml = "<View><Query><Where><Eq><FieldRef Name='FSObjType'/><Value Type='Integer'>1</Value></Eq></Where></Query><RowLimit>750</RowLimit></View>";
+                if (IsSPOnline)
+                {
+                    queryItems.FolderServerRelativePath = Microsoft.SharePoint.Client.ResourcePath.FromDecodedUrl(spCurrentNode.URL);
+                }
+                else
+                {
+                    queryItems.FolderServerRelativeUrl = spCurrentNode.URL;
+                }
+
+                do
+                {
+                    Microsoft.SharePoint.Client.ListItemCollection items = list.GetItems(queryItems);
+                    localCTX.Load(items, c => c.ListItemCollectionPosition, c => c.Include(i => i.Folder));
+                    localCTX.ExecuteQueryWithRetry(3, 60000, "GetSubFoldersByCaml", throwException: true);
+
+                    foreach (Microsoft.SharePoint.Client.ListItem item in items)
+                    {
+                        Microsoft.SharePoint.Client.Folder fl = item.Folder;
+                        SharePointNode spn = new SharePointNode(fl.ServerRelativeUrl, spCurrentNode.URL, fl.Name);
+                        spn.NumChildNodes = fl.ItemCount;
+                        spn.NumItemsInLibrary = spCurrentNode.NumItemsInLibrary;
+                        spn.ParentSite = spCurrentNode.ParentSite;
+                        // A library passes its own ID, a folder its ParentDWSId.
+                        spn.ParentDWSId = spCurrentNode.IsLibrary ? spCurrentNode.ID : spCurrentNode.ParentDWSId;
+                        spn.EnableVersioning = spCurrentNode.EnableVersioning;
+                        spn.ContentTypesEnabled = spCurrentNode.ContentTypesEnabled;
+                        spn.AllowMinorVersions = spCurrentNode.AllowMinorVersions;
+                        spn.ForceCheckOut = spCurrentNode.ForceCheckOut;
+                        spn.IsFolder = true;
+                        spn.FullPath = fl.ServerRelativeUrl;
+                        spn.ModDate = "-";
+                        if (fl.IsPropertyAvailable("TimeLastModified"))
+                        {
+                            spn.ModDate = fl.TimeLastModified.ToString();
+                        }
+                        folders.Add(spn);
+                    }
+
+                    queryItems.ListItemCollectionPosition = items.ListItemCollectionPosition;
+                } while (queryItems.ListItemCollectionPosition != null);
+            }
+            catch (System.Exception ex)
+            {
+                log.DebugFormat("GetSubFoldersByCaml, exception: {0}", ex.Message);
+            }
+            return folders;
         }
         #endregion
 

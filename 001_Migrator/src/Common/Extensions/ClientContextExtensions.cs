@@ -99,5 +99,25 @@ namespace Migrator.Common.Extensions
                 throw new Exception(string.Format("Maximum retry attempts {0} exceeded.", retryCount));
             }
         }
+
+        /// <summary>
+        /// Queues the load of the items of a CAML query with their file and the paging position.
+        /// All and Transfer load every field value, because the metadata export and the filters on
+        /// custom fields read them; the other query types load only the fields the document nodes
+        /// are built from.
+        /// </summary>
+        public static void LoadSelectedProps(this ClientContext clientContext, ListItemCollection items, QueryTypes.QueryType queryType)
+        {
+            if (queryType == QueryTypes.QueryType.All || queryType == QueryTypes.QueryType.Transfer)
+            {
+                clientContext.Load(items, c => c.ListItemCollectionPosition, c => c.IncludeWithDefaultProperties(i => i.File));
+                return;
+            }
+
+            clientContext.Load(items, c => c.ListItemCollectionPosition, c => c.Include(i => i.File,
+                i => i["Title"], i => i["File_x0020_Type"], i => i["FileLeafRef"], i => i["FileRef"],
+                i => i["Modified"], i => i["Created"], i => i["Author"], i => i["Editor"], i => i["CheckoutUser"],
+                i => i["File_x0020_Size"], i => i["_UIVersionString"]));
+        }
     }
 }
