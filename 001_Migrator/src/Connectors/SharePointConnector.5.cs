@@ -279,7 +279,14 @@ namespace Migrator.Connectors
             ctx.ExecuteQuery();
 
             // The collection holds the history, oldest first; the current version is the file itself.
-            List<string> lstLabels = fileVersions.Where(v => !v.IsCurrentVersion).Select(v => v.VersionLabel).ToList();
+            List<string> lstLabels = new List<string>();
+            foreach (FileVersion fileVersion in fileVersions)
+            {
+                if (!fileVersion.IsCurrentVersion)
+                {
+                    lstLabels.Add(fileVersion.VersionLabel);
+                }
+            }
             int nToDelete = lstLabels.Count - (nVersionToRemain - 1);
             if (nToDelete <= 0)
             {
