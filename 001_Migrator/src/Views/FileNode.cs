@@ -11,5 +11,18 @@ namespace Migrator.Views
   {
     private ZlpFileInfo _fileInfo;
     private DirectoryNode _directoryNode;
+
+    /// <summary>
+    /// Adds itself to the folder node; the icon is the tree's icon for the file's extension.
+    /// </summary>
+    public FileNode(DirectoryNode directoryNode, ZlpFileInfo fileInfo)
+      : base(fileInfo.Name)
+    {
+      _fileInfo = fileInfo;
+      _directoryNode = directoryNode;
+      ImageIndex = directoryNode.TreeView.GetIconImageIndex(fileInfo.FullName);
+      SelectedImageIndex = ImageIndex;
+      directoryNode.Nodes.Add(this);
+    }
   }
 }
