@@ -91,8 +91,16 @@ namespace Migrator.Common
 
         public static bool GetValueBool(string name, bool defaultV)
         {
-            return GetValueInt32(name, defaultV ? 1 : 0) == 1 ? true : false;
-
+            // Read as stored: GetValueInt32 takes a stored 0 (false) for unset and would give defaultV.
+            object value = null;
+            try
+            {
+                value = GetAppSettingsKey().GetValue(name, null);
+            }
+            catch (System.Exception)
+            {
+            }
+            return value is int ? (int)value == 1 : defaultV;
         }
 
     }
