@@ -481,6 +481,15 @@ namespace Migrator
             }
         }
 
+        /// <summary>
+        /// At start the last connection opens again; with none stored nothing is opened.
+        /// </summary>
+        private void MainFrame_Load(object sender, System.EventArgs e)
+        {
+            OpenProject(null);
+            InitViews();
+        }
+
         private void openAProjectToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             DlgManageProjects dlgSel = new DlgManageProjects();
@@ -1991,6 +2000,7 @@ namespace Migrator
             this.Text = "CalviTo";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainFrame_FormClosing);
+            this.Load += new System.EventHandler(this.MainFrame_Load);
             this.m_menuStrip.ResumeLayout(false);
             this.m_menuStrip.PerformLayout();
             this.m_MainToolBar.ResumeLayout(false);
