@@ -26,21 +26,13 @@ namespace Microsoft.SharePoint.Client
             m_data = data;
         }
 
-        public Guid Id { get { return m_data.Id; } }
         public string Title { get { return m_data.Title; } }
         public string DirName { get { return m_data.DirName; } }
         public RecycleBinItemType ItemType { get { return m_data.Type; } }
-        public DateTime DeletedDate { get { return m_data.Deleted; } }
 
-        public void Restore()
-        {
-            m_ctx.Enqueue(() => Store.Op(() => Store.RestoreRecycled(m_strSite, m_data.Id)));
-        }
+        public void Restore() => m_ctx.Enqueue(() => Store.Op(() => Store.RestoreRecycled(m_strSite, m_data.Id)));
 
-        public void DeleteObject()
-        {
-            m_ctx.Enqueue(() => Store.Op(() => Store.DeleteRecycled(m_strSite, m_data.Id)));
-        }
+        public void DeleteObject() => m_ctx.Enqueue(() => Store.Op(() => Store.DeleteRecycled(m_strSite, m_data.Id)));
     }
 
     public class RecycleBinItemCollection : ClientObjectCollection<RecycleBinItem>
@@ -62,13 +54,9 @@ namespace Microsoft.SharePoint.Client
         {
             string site = m_site.Url;
             if (site == null)
-            {
                 throw new ServerException(m_site.Missing);
-            }
             if (m_state == RecycleBinItemState.SecondStageRecycleBin)
-            {
                 return new RecycleBinItem[0];
-            }
             IEnumerable<RecycleData> lst = m_bAscending ? Store.Web(site).Recycle.OrderBy(r => r.Deleted) : Store.Web(site).Recycle.OrderByDescending(r => r.Deleted);
             return lst.Take(m_nLimit > 0 ? m_nLimit : int.MaxValue).Select(r => new RecycleBinItem(m_ctx, site, r)).ToList();
         }
@@ -86,10 +74,7 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly ShareData m_data;
 
-        internal ObjectSharingInformationUser(ClientRuntimeContext ctx, ShareData data) : base(ctx)
-        {
-            m_data = data;
-        }
+        internal ObjectSharingInformationUser(ClientRuntimeContext ctx, ShareData data) : base(ctx) => m_data = data;
 
         public string LoginName { get { return m_data.Login; } }
         public string Email { get { return m_data.Email; } }
@@ -100,18 +85,13 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly ObjectSharingInformation m_info;
 
-        internal ObjectSharingInformationUserCollection(ClientRuntimeContext ctx, ObjectSharingInformation info) : base(ctx)
-        {
-            m_info = info;
-        }
+        internal ObjectSharingInformationUserCollection(ClientRuntimeContext ctx, ObjectSharingInformation info) : base(ctx) => m_info = info;
 
         internal override IEnumerable<ObjectSharingInformationUser> Fetch()
         {
             ItemData it = m_info.Item;
             if (it == null)
-            {
                 throw Store.NotFound();
-            }
             return (it.Shared ?? new List<ShareData>()).Select(s => new ObjectSharingInformationUser(m_ctx, s)).ToList();
         }
     }
@@ -173,14 +153,9 @@ namespace Microsoft.SharePoint.Client.Taxonomy
     {
         private TermStoreCollection m_stores;
 
-        private TaxonomySession(ClientRuntimeContext ctx) : base(ctx)
-        {
-        }
+        private TaxonomySession(ClientRuntimeContext ctx) : base(ctx) { }
 
-        public static TaxonomySession GetTaxonomySession(ClientRuntimeContext context)
-        {
-            return new TaxonomySession(context);
-        }
+        public static TaxonomySession GetTaxonomySession(ClientRuntimeContext context) => new TaxonomySession(context);
 
         internal List<TermStoreData> Data { get { return Store.Op(() => Store.IsWeb(m_ctx.WebUrl) ? Store.Web(Store.SiteOf(m_ctx.WebUrl)).TermStores : null); } }
         internal override bool Present() { return Data != null; }
@@ -191,18 +166,13 @@ namespace Microsoft.SharePoint.Client.Taxonomy
     {
         private readonly TaxonomySession m_session;
 
-        internal TermStoreCollection(ClientRuntimeContext ctx, TaxonomySession session) : base(ctx)
-        {
-            m_session = session;
-        }
+        internal TermStoreCollection(ClientRuntimeContext ctx, TaxonomySession session) : base(ctx) => m_session = session;
 
         internal override IEnumerable<TermStore> Fetch()
         {
             List<TermStoreData> lst = m_session.Data;
             if (lst == null)
-            {
                 throw new ServerException("The site does not exist.");
-            }
             return lst.Select(s => new TermStore(m_ctx, s)).ToList();
         }
     }
@@ -211,17 +181,11 @@ namespace Microsoft.SharePoint.Client.Taxonomy
     {
         private readonly TermStoreData m_data;
 
-        internal TermStore(ClientRuntimeContext ctx, TermStoreData data) : base(ctx)
-        {
-            m_data = data;
-        }
+        internal TermStore(ClientRuntimeContext ctx, TermStoreData data) : base(ctx) => m_data = data;
 
         public Guid Id { get { return m_data.Id; } }
 
-        public TermSet GetTermSet(Guid termSetId)
-        {
-            return new TermSet(m_ctx, (m_data.TermSets ?? new List<TermData>()).FirstOrDefault(t => t.Id == termSetId));
-        }
+        public TermSet GetTermSet(Guid termSetId) => new TermSet(m_ctx, (m_data.TermSets ?? new List<TermData>()).FirstOrDefault(t => t.Id == termSetId));
     }
 
     public class TermSet : ClientObject
@@ -229,10 +193,7 @@ namespace Microsoft.SharePoint.Client.Taxonomy
         private readonly TermData m_data;
         private TermCollection m_terms;
 
-        internal TermSet(ClientRuntimeContext ctx, TermData data) : base(ctx)
-        {
-            m_data = data;
-        }
+        internal TermSet(ClientRuntimeContext ctx, TermData data) : base(ctx) => m_data = data;
 
         internal override bool Present() { return m_data != null; }
         internal override string Missing { get { return "Specified argument was out of the range of valid values.\r\nParameter name: termSetId"; } }
@@ -244,10 +205,7 @@ namespace Microsoft.SharePoint.Client.Taxonomy
         private readonly TermData m_data;
         private TermCollection m_terms;
 
-        internal Term(ClientRuntimeContext ctx, TermData data) : base(ctx)
-        {
-            m_data = data;
-        }
+        internal Term(ClientRuntimeContext ctx, TermData data) : base(ctx) => m_data = data;
 
         public Guid Id { get { return m_data.Id; } }
         public string Name { get { return m_data.Name; } }
@@ -258,39 +216,26 @@ namespace Microsoft.SharePoint.Client.Taxonomy
     {
         private readonly TermData m_parent;
 
-        internal TermCollection(ClientRuntimeContext ctx, TermData parent) : base(ctx)
-        {
-            m_parent = parent;
-        }
+        internal TermCollection(ClientRuntimeContext ctx, TermData parent) : base(ctx) => m_parent = parent;
 
         internal override IEnumerable<Term> Fetch()
         {
             if (m_parent == null)
-            {
                 throw new ServerException("Specified argument was out of the range of valid values.");
-            }
             return (m_parent.Terms ?? new List<TermData>()).Select(t => new Term(m_ctx, t)).ToList();
         }
     }
 
     public class TaxonomyField : Field
     {
-        internal TaxonomyField()
-        {
-        }
+        internal TaxonomyField() { }
 
         public Guid SspId { get { return D.SspId; } }
         public Guid TermSetId { get { return D.TermSetId; } }
 
-        public void SetFieldValueByValue(ListItem item, TaxonomyFieldValue taxValue)
-        {
-            item[StaticName] = taxValue;
-        }
+        public void SetFieldValueByValue(ListItem item, TaxonomyFieldValue taxValue) => item[StaticName] = taxValue;
 
-        public void SetFieldValueByValueCollection(ListItem item, TaxonomyFieldValueCollection taxValueCollection)
-        {
-            item[StaticName] = taxValueCollection;
-        }
+        public void SetFieldValueByValueCollection(ListItem item, TaxonomyFieldValueCollection taxValueCollection) => item[StaticName] = taxValueCollection;
     }
 
     public class TaxonomyFieldValue
@@ -316,10 +261,7 @@ namespace Microsoft.SharePoint.Client.Taxonomy
             }
         }
 
-        public IEnumerator<TaxonomyFieldValue> GetEnumerator()
-        {
-            return m_lst.GetEnumerator();
-        }
+        public IEnumerator<TaxonomyFieldValue> GetEnumerator() => m_lst.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator()
         {
@@ -332,14 +274,9 @@ namespace Microsoft.SharePoint.Client.UserProfiles
 {
     public class PeopleManager : ClientObject
     {
-        public PeopleManager(ClientRuntimeContext context) : base(context)
-        {
-        }
+        public PeopleManager(ClientRuntimeContext context) : base(context) { }
 
-        public PersonProperties GetPropertiesFor(string accountName)
-        {
-            return new PersonProperties(m_ctx, accountName);
-        }
+        public PersonProperties GetPropertiesFor(string accountName) => new PersonProperties(m_ctx, accountName);
     }
 
     /// <summary>Profile of a user from the user directory; PersonalUrl names the folder /personal/&lt;account&gt; when it is a site.</summary>
@@ -347,10 +284,7 @@ namespace Microsoft.SharePoint.Client.UserProfiles
     {
         private readonly string m_strAccount;
 
-        internal PersonProperties(ClientRuntimeContext ctx, string account) : base(ctx)
-        {
-            m_strAccount = account;
-        }
+        internal PersonProperties(ClientRuntimeContext ctx, string account) : base(ctx) => m_strAccount = account;
 
         private string PersonalPath
         {
@@ -396,10 +330,7 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
 
     public class SiteProperties : ClientObject
     {
-        internal SiteProperties(ClientRuntimeContext ctx, string url) : base(ctx)
-        {
-            Path = url;
-        }
+        internal SiteProperties(ClientRuntimeContext ctx, string url) : base(ctx) => Path = url;
 
         internal string Path { get; private set; }
         public string Url { get { return Tenant.HostUrl(m_ctx, Path.StartsWith("/personal/", StringComparison.OrdinalIgnoreCase) ? "-my." : ".") + (Path == "/" ? "" : Path); } }
@@ -412,10 +343,7 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
     {
         private readonly SPOSitePropertiesEnumerableFilter m_filter;
 
-        internal SPOSitePropertiesEnumerable(ClientRuntimeContext ctx, SPOSitePropertiesEnumerableFilter filter) : base(ctx)
-        {
-            m_filter = filter;
-        }
+        internal SPOSitePropertiesEnumerable(ClientRuntimeContext ctx, SPOSitePropertiesEnumerableFilter filter) : base(ctx) => m_filter = filter;
 
         public int NextStartIndex { get { return -1; } }
         public string NextStartIndexFromSharePoint { get { return null; } }
@@ -423,14 +351,10 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
         internal override IEnumerable<SiteProperties> Fetch()
         {
             if (!m_ctx.IsAdmin || Store.Root == null)
-            {
                 throw new ServerException("Access denied. You do not have permission to perform this action or access this resource.");
-            }
             List<string> lst = new List<string>();
             if (Store.IsWeb("/"))
-            {
                 lst.Add("/");
-            }
             foreach (string dir in Directory.GetDirectories(Store.Root).Where(d => !Store.Hidden(System.IO.Path.GetFileName(d))))
             {
                 string url = "/" + System.IO.Path.GetFileName(dir);
@@ -444,9 +368,7 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
 
     public class Tenant : ClientObject
     {
-        public Tenant(ClientRuntimeContext context) : base(context)
-        {
-        }
+        public Tenant(ClientRuntimeContext context) : base(context) { }
 
         public SPOSitePropertiesEnumerable GetSitePropertiesFromSharePointByFilters(SPOSitePropertiesEnumerableFilter speFilter)
         {
@@ -458,9 +380,7 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
         {
             Uri u;
             if (!Uri.TryCreate(ctx.Url, UriKind.Absolute, out u))
-            {
                 return "";
-            }
             string host = u.GetLeftPart(UriPartial.Authority);
             int i = host.IndexOf("-admin.", StringComparison.OrdinalIgnoreCase);
             return i < 0 ? host : host.Substring(0, i) + replacement + host.Substring(i + 7);

@@ -25,14 +25,9 @@ namespace Microsoft.SharePoint.Client
         private FileCollection m_files;
         private FolderCollection m_folders;
 
-        internal Folder(ClientRuntimeContext ctx, string url) : this(ctx, () => url == null ? null : Store.Norm(url, false))
-        {
-        }
+        internal Folder(ClientRuntimeContext ctx, string url) : this(ctx, () => url == null ? null : Store.Norm(url, false)) { }
 
-        internal Folder(ClientRuntimeContext ctx, Func<string> url) : base(ctx)
-        {
-            m_url = url;
-        }
+        internal Folder(ClientRuntimeContext ctx, Func<string> url) : base(ctx) => m_url = url;
 
         internal string Url { get { return m_strMoved ?? m_url(); } }
 
@@ -60,24 +55,17 @@ namespace Microsoft.SharePoint.Client
                     {
                         Loc l = Present() ? Store.Locate(Url) : null;
                         if (l == null)
-                        {
                             return 0L;
-                        }
                         long n = Store.Size(l.Disk, false);
                         if (l.List != null)
-                        {
                             n += l.List.Items.Where(it => l.Rel == "" || it.Path == l.Rel || it.Path.StartsWith(l.Rel + "/")).Sum(it => it.Versions.Sum(v => v.Size));
-                        }
                         return n;
                     })
                 };
             }
         }
 
-        public Folder AddSubFolderUsingPath(ResourcePath leafPath)
-        {
-            return Folders.Add(leafPath.DecodedUrl);
-        }
+        public Folder AddSubFolderUsingPath(ResourcePath leafPath) => Folders.Add(leafPath.DecodedUrl);
 
         public void MoveTo(string newUrl)
         {
@@ -88,29 +76,19 @@ namespace Microsoft.SharePoint.Client
             });
         }
 
-        public ClientResult<Guid> Recycle()
-        {
-            ClientResult<Guid> result = new ClientResult<Guid>();
-            m_ctx.Enqueue(() => result.Value = Store.Op(() => Store.Recycle(Url, RecycleBinItemType.Folder, m_ctx.UserId)));
-            return result;
-        }
+        public ClientResult<Guid> Recycle() => Queue(() => Store.Op(() => Store.Recycle(Url, RecycleBinItemType.Folder, m_ctx.UserId)));
     }
 
     public class FolderCollection : ClientObjectCollection<Folder>
     {
         private readonly Folder m_parent;
 
-        internal FolderCollection(ClientRuntimeContext ctx, Folder parent) : base(ctx)
-        {
-            m_parent = parent;
-        }
+        internal FolderCollection(ClientRuntimeContext ctx, Folder parent) : base(ctx) => m_parent = parent;
 
         internal override IEnumerable<Folder> Fetch()
         {
             if (!m_parent.Present())
-            {
                 throw Store.NotFound();
-            }
             string url = m_parent.Url;
             return new DirectoryInfo(Store.Disk(url)).GetDirectories().Where(d => !Store.Hidden(d.Name) && !Store.IsWeb(Store.Join(url, d.Name)))
                 .OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase).Select(d => new Folder(m_ctx, Store.Join(url, d.Name))).ToList();
@@ -146,26 +124,18 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly Folder m_parent;
 
-        internal FileCollection(ClientRuntimeContext ctx, Folder parent) : base(ctx)
-        {
-            m_parent = parent;
-        }
+        internal FileCollection(ClientRuntimeContext ctx, Folder parent) : base(ctx) => m_parent = parent;
 
         internal override IEnumerable<File> Fetch()
         {
             if (!m_parent.Present())
-            {
                 throw Store.NotFound();
-            }
             string url = m_parent.Url;
             return new DirectoryInfo(Store.Disk(url)).GetFiles().Where(f => !Store.Hidden(f.Name))
                 .OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).Select(f => new File(m_ctx, Store.Join(url, f.Name))).ToList();
         }
 
-        public File Add(FileCreationInformation parameters)
-        {
-            return Add(parameters.Url, parameters.Content ?? File.ReadAll(parameters.ContentStream), parameters.Overwrite);
-        }
+        public File Add(FileCreationInformation parameters) => Add(parameters.Url, parameters.Content ?? File.ReadAll(parameters.ContentStream), parameters.Overwrite);
 
         public File AddUsingPath(ResourcePath path, FileCollectionAddParameters parameters, Stream contentStream)
         {
@@ -186,10 +156,7 @@ namespace Microsoft.SharePoint.Client
         private ListItem m_item;
         private FileVersionCollection m_versions;
 
-        internal File(ClientRuntimeContext ctx, string url) : base(ctx)
-        {
-            m_strUrl = Store.Norm(url, false);
-        }
+        internal File(ClientRuntimeContext ctx, string url) : base(ctx) => m_strUrl = Store.Norm(url, false);
 
         internal override bool Present()
         {
@@ -197,10 +164,7 @@ namespace Microsoft.SharePoint.Client
             return l != null && l.List != null && l.IsFile;
         }
 
-        internal override bool Instantiated(string propertyName)
-        {
-            return propertyName == "ListItemAllFields" && m_item != null && m_item.m_bLoaded;
-        }
+        internal override bool Instantiated(string propertyName) => propertyName == "ListItemAllFields" && m_item != null && m_item.m_bLoaded;
 
         private T With<T>(Func<Loc, ItemData, T> f, T dflt)
         {
@@ -235,20 +199,11 @@ namespace Microsoft.SharePoint.Client
         public ListItem ListItemAllFields { get { return m_item ?? (m_item = new ListItem(m_ctx, () => m_strUrl)); } }
         public FileVersionCollection Versions { get { return m_versions ?? (m_versions = new FileVersionCollection(m_ctx, this)); } }
 
-        public void CheckOut()
-        {
-            Do((l, it, user) => Store.CheckOut(l, it, user));
-        }
+        public void CheckOut() => Do((l, it, user) => Store.CheckOut(l, it, user));
 
-        public void CheckIn(string comment, CheckinType checkInType)
-        {
-            Do((l, it, user) => Store.CheckIn(l, it, comment, checkInType, user));
-        }
+        public void CheckIn(string comment, CheckinType checkInType) => Do((l, it, user) => Store.CheckIn(l, it, comment, checkInType, user));
 
-        public void UndoCheckOut()
-        {
-            Do((l, it, user) => Store.UndoCheckOut(l, it, user));
-        }
+        public void UndoCheckOut() => Do((l, it, user) => Store.UndoCheckOut(l, it, user));
 
         public void MoveTo(string newUrl, MoveOperations flags)
         {
@@ -259,12 +214,7 @@ namespace Microsoft.SharePoint.Client
             });
         }
 
-        public ClientResult<Guid> Recycle()
-        {
-            ClientResult<Guid> result = new ClientResult<Guid>();
-            m_ctx.Enqueue(() => result.Value = Store.Op(() => Store.Recycle(m_strUrl, RecycleBinItemType.File, m_ctx.UserId)));
-            return result;
-        }
+        public ClientResult<Guid> Recycle() => Queue(() => Store.Op(() => Store.Recycle(m_strUrl, RecycleBinItemType.File, m_ctx.UserId)));
 
         private string UploadPath(Guid uploadId)
         {
@@ -281,9 +231,7 @@ namespace Microsoft.SharePoint.Client
                 string tmp = UploadPath(uploadId);
                 Directory.CreateDirectory(Path.GetDirectoryName(tmp));
                 if ((offset == 0) != !System.IO.File.Exists(tmp) || (offset > 0 && new FileInfo(tmp).Length != offset))
-                {
                     throw new ServerException("The upload session does not match the offset.");
-                }
                 using (FileStream fs = new FileStream(tmp, FileMode.Append))
                 {
                     fs.Write(bytes, 0, bytes.Length);
@@ -292,24 +240,16 @@ namespace Microsoft.SharePoint.Client
                 if (bFinish)
                 {
                     using (FileStream fs = System.IO.File.OpenRead(tmp))
-                    {
                         Store.WriteFile(m_strUrl, fs, true, m_ctx.UserId);
-                    }
                     System.IO.File.Delete(tmp);
                 }
             }));
             return result;
         }
 
-        public ClientResult<long> StartUpload(Guid uploadId, Stream stream)
-        {
-            return Upload(uploadId, 0, stream, false);
-        }
+        public ClientResult<long> StartUpload(Guid uploadId, Stream stream) => Upload(uploadId, 0, stream, false);
 
-        public ClientResult<long> ContinueUpload(Guid uploadId, long fileOffset, Stream stream)
-        {
-            return Upload(uploadId, fileOffset, stream, false);
-        }
+        public ClientResult<long> ContinueUpload(Guid uploadId, long fileOffset, Stream stream) => Upload(uploadId, fileOffset, stream, false);
 
         public File FinishUpload(Guid uploadId, long fileOffset, Stream stream)
         {
@@ -322,9 +262,7 @@ namespace Microsoft.SharePoint.Client
             context.SignIn();
             string path = Store.Op(() => Store.ContentPath(Store.Norm(serverRelativeUrl, true)));
             if (path == null)
-            {
                 throw new WebException("The remote server returned an error: (404) Not Found.", WebExceptionStatus.ProtocolError);
-            }
             return new FileInformation { Stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete) };
         }
 
@@ -337,9 +275,7 @@ namespace Microsoft.SharePoint.Client
         internal static byte[] ReadAll(Stream s)
         {
             if (s == null)
-            {
                 return new byte[0];
-            }
             using (MemoryStream ms = new MemoryStream())
             {
                 s.CopyTo(ms);
@@ -373,10 +309,7 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly File m_file;
 
-        internal FileVersionCollection(ClientRuntimeContext ctx, File file) : base(ctx)
-        {
-            m_file = file;
-        }
+        internal FileVersionCollection(ClientRuntimeContext ctx, File file) : base(ctx) => m_file = file;
 
         internal override IEnumerable<FileVersion> Fetch()
         {
@@ -396,15 +329,9 @@ namespace Microsoft.SharePoint.Client
             }));
         }
 
-        public void DeleteByLabel(string versionLabel)
-        {
-            Do(it => Store.Version(it, versionLabel));
-        }
+        public void DeleteByLabel(string versionLabel) => Do(it => Store.Version(it, versionLabel));
 
-        public void DeleteByID(int vid)
-        {
-            Do(it => it.Versions.FirstOrDefault(v => v.Num == vid) ?? Store.Version(it, (vid / 512) + "." + (vid % 512)));
-        }
+        public void DeleteByID(int vid) => Do(it => it.Versions.FirstOrDefault(v => v.Num == vid) ?? Store.Version(it, (vid / 512) + "." + (vid % 512)));
 
         public void RestoreByLabel(string versionLabel)
         {

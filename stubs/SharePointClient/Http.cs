@@ -17,15 +17,11 @@ namespace Microsoft.SharePoint.Client
         {
             Uri u;
             if (!Uri.TryCreate(url, UriKind.Absolute, out u) || u.Scheme != Uri.UriSchemeHttp)
-            {
                 return;
-            }
             lock (s_ports)
             {
                 if (!s_ports.Add(u.Port))
-                {
                     return;
-                }
             }
             try
             {
@@ -58,9 +54,7 @@ namespace Microsoft.SharePoint.Client
                 {
                     string path = Store.Op(() => Store.ContentPath(url));
                     if (path == null)
-                    {
                         res.StatusCode = 404;
-                    }
                     else
                     {
                         using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
@@ -68,9 +62,7 @@ namespace Microsoft.SharePoint.Client
                             res.ContentType = "application/octet-stream";
                             res.ContentLength64 = fs.Length;
                             if (c.Request.HttpMethod == "GET")
-                            {
                                 fs.CopyTo(res.OutputStream);
-                            }
                         }
                     }
                 }
@@ -80,13 +72,9 @@ namespace Microsoft.SharePoint.Client
                     try
                     {
                         using (FileStream fs = System.IO.File.Create(tmp))
-                        {
                             c.Request.InputStream.CopyTo(fs);
-                        }
                         using (FileStream fs = System.IO.File.OpenRead(tmp))
-                        {
                             Store.Op(() => Store.WriteFile(url, fs, true, Store.UserId(Store.LastUser)));
-                        }
                     }
                     finally
                     {
@@ -95,9 +83,7 @@ namespace Microsoft.SharePoint.Client
                     res.StatusCode = 201;
                 }
                 else
-                {
                     res.StatusCode = 405;
-                }
             }
             catch (ServerException e)
             {

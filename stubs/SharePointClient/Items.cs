@@ -11,7 +11,7 @@ using Microsoft.SharePoint.Client.Taxonomy;
 
 namespace Microsoft.SharePoint.Client
 {
-    public enum FieldType { Invalid = 0, Integer = 1, Text = 2, Note = 3, DateTime = 4, Counter = 5, Choice = 6, Lookup = 7, Boolean = 8, Number = 9, Computed = 12, Guid = 14, File = 18, User = 20 }
+    public enum FieldType { Invalid = 0, Integer = 1, Text = 2, Note = 3, DateTime = 4, Counter = 5, Choice = 6, Lookup = 7, Boolean = 8, Number = 9, Computed = 12, File = 18, User = 20 }
     public enum DateTimeFieldFormatType { DateOnly = 0, DateTime = 1 }
 
     public class ListItemCollectionPosition
@@ -36,17 +36,13 @@ namespace Microsoft.SharePoint.Client
 
     public class FieldUserValue : FieldLookupValue
     {
-        public string Email { get; internal set; }
     }
 
     public class BasePermissions
     {
         internal readonly HashSet<PermissionKind> m_set = new HashSet<PermissionKind>();
 
-        public bool Has(PermissionKind perm)
-        {
-            return m_set.Contains(PermissionKind.FullMask) || m_set.Contains(perm);
-        }
+        public bool Has(PermissionKind perm) => m_set.Contains(PermissionKind.FullMask) || m_set.Contains(perm);
     }
 
     public enum PermissionKind { EmptyMask = 0, ViewListItems = 1, AddListItems = 2, EditListItems = 3, DeleteListItems = 4, ManagePermissions = 25, FullMask = 65 }
@@ -59,10 +55,7 @@ namespace Microsoft.SharePoint.Client
         private readonly Dictionary<string, object> m_dicPending = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private File m_file;
 
-        internal ListItem(ClientRuntimeContext ctx, Func<string> url) : base(ctx)
-        {
-            m_url = url;
-        }
+        internal ListItem(ClientRuntimeContext ctx, Func<string> url) : base(ctx) => m_url = url;
 
         internal string Url { get { return m_url(); } }
 
@@ -72,10 +65,7 @@ namespace Microsoft.SharePoint.Client
             return l != null && l.List != null && !string.IsNullOrEmpty(l.Rel) && (l.IsFile || l.IsDir);
         }
 
-        internal override void Refresh()
-        {
-            m_values = Store.Op(() => Compute(Store.Locate(Url)));
-        }
+        internal override void Refresh() => m_values = Store.Op(() => Compute(Store.Locate(Url)));
 
         public Dictionary<string, object> FieldValues
         {
@@ -93,14 +83,10 @@ namespace Microsoft.SharePoint.Client
                     }
                 }
                 if (m_dicPending.Count == 0)
-                {
                     return m_values;
-                }
                 Dictionary<string, object> dic = new Dictionary<string, object>(m_values);
                 foreach (KeyValuePair<string, object> kv in m_dicPending)
-                {
                     dic[kv.Key] = kv.Value;
-                }
                 return dic;
             }
         }
@@ -137,9 +123,7 @@ namespace Microsoft.SharePoint.Client
             get
             {
                 if (m_file == null)
-                {
                     m_file = new File(m_ctx, Url);
-                }
                 m_file.m_bLoaded |= m_bLoaded;
                 return m_file;
             }
@@ -157,44 +141,30 @@ namespace Microsoft.SharePoint.Client
 
         public ClientResult<BasePermissions> GetUserEffectivePermissions(string userName)
         {
-            ClientResult<BasePermissions> result = new ClientResult<BasePermissions>();
-            m_ctx.Enqueue(() => result.Value = Store.Op(() =>
+            return Queue(() => Store.Op(() =>
             {
                 Loc l = Store.Locate(Url);
                 ItemData it = l == null ? null : l.Item(true);
                 if (it == null)
-                {
                     throw Store.NotFound();
-                }
                 BasePermissions p = new BasePermissions();
                 UserData u = Store.User(userName);
                 ShareData s = it.Shared == null ? null : it.Shared.FirstOrDefault(x => string.Equals(x.Login, userName, StringComparison.OrdinalIgnoreCase));
                 if (u != null && u.Id == Store.Web(Store.SiteOf(l.WebUrl)).Owner)
-                {
                     p.m_set.Add(PermissionKind.FullMask);
-                }
                 else if (s != null || u != null)
                 {
                     p.m_set.Add(PermissionKind.ViewListItems);
                     if (s == null || s.Edit)
-                    {
                         p.m_set.Add(PermissionKind.EditListItems);
-                    }
                 }
                 return p;
             }));
-            return result;
         }
 
-        public void Update()
-        {
-            Commit(true);
-        }
+        public void Update() => Commit(true);
 
-        public void SystemUpdate()
-        {
-            Commit(false);
-        }
+        public void SystemUpdate() => Commit(false);
 
         private void Commit(bool bUpdate)
         {
@@ -204,17 +174,11 @@ namespace Microsoft.SharePoint.Client
                 Loc l = Store.Locate(Url);
                 ItemData it = l == null ? null : l.Item(true, false);
                 if (it == null)
-                {
                     throw Store.NotFound();
-                }
                 foreach (string key in dic.Keys.Where(k => !s_writable.Contains(k, StringComparer.OrdinalIgnoreCase) && FieldCollection.Custom(l.List, k) == null))
-                {
                     throw new ServerException(string.Format("Column '{0}' does not exist. It may have been deleted by another user.", key));
-                }
                 if (bUpdate)
-                {
                     Store.BeforeChange(l, it, m_ctx.UserId);
-                }
                 DateTime? modified = bUpdate ? DateTime.UtcNow : (DateTime?)null;
                 string strNewName = null;
                 foreach (KeyValuePair<string, object> kv in dic)
@@ -231,13 +195,9 @@ namespace Microsoft.SharePoint.Client
                             string key = f == null ? kv.Key : f.Name;
                             string raw = ToRaw(f, kv.Value);
                             if (raw == null)
-                            {
                                 it.Values.Remove(key);
-                            }
                             else
-                            {
                                 it.Values[key] = raw;
-                            }
                             break;
                     }
                     m_dicPending.Remove(kv.Key);
@@ -245,19 +205,13 @@ namespace Microsoft.SharePoint.Client
                 if (modified.HasValue)
                 {
                     if (l.IsFile)
-                    {
                         System.IO.File.SetLastWriteTimeUtc(l.Disk, modified.Value);
-                    }
                     else
-                    {
                         Directory.SetLastWriteTimeUtc(l.Disk, modified.Value);
-                    }
                 }
                 Store.Save(l.WebUrl, l.Web);
                 if (!string.IsNullOrEmpty(strNewName) && strNewName != Store.Leaf(l.Url))
-                {
                     Store.Move(l.Url, Store.Join(Store.Parent(l.Url), strNewName), false);
-                }
                 m_values = null;
             }));
         }
@@ -271,9 +225,7 @@ namespace Microsoft.SharePoint.Client
             }
             DateTime parsed;
             if (v is string && DateTime.TryParse((string)v, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal, out parsed))
-            {
                 return parsed;
-            }
             return null;
         }
 
@@ -282,25 +234,15 @@ namespace Microsoft.SharePoint.Client
         {
             string strType = f == null ? null : f.Type;
             if (v == null)
-            {
                 return null;
-            }
             if (v is DateTime || (strType == "DateTime" && v is string && ToUtc(v).HasValue))
-            {
                 return ToUtc(v).Value.ToString("o", CultureInfo.InvariantCulture);
-            }
             if (v is TaxonomyFieldValue)
-            {
                 return ((TaxonomyFieldValue)v).Label + "|" + ((TaxonomyFieldValue)v).TermGuid;
-            }
             if (v is TaxonomyFieldValueCollection)
-            {
                 return string.Join(";#", ((TaxonomyFieldValueCollection)v).Select(t => "-1;#" + t.Label + "|" + t.TermGuid));
-            }
             if (v is FieldLookupValue)
-            {
                 return ((FieldLookupValue)v).LookupId.ToString();
-            }
             if (v is bool || strType == "Boolean")
             {
                 string s = Convert.ToString(v, CultureInfo.InvariantCulture);
@@ -312,17 +254,15 @@ namespace Microsoft.SharePoint.Client
         internal static FieldUserValue UserValue(int id)
         {
             UserData u = Store.User(id) ?? new UserData();
-            return new FieldUserValue { LookupId = id, LookupValue = u.Title, Email = u.Email };
+            return new FieldUserValue { LookupId = id, LookupValue = u.Title };
         }
 
         /// <summary>All field values of a document or folder: the built-in columns and the library's own.</summary>
         internal static Dictionary<string, object> Compute(Loc l)
         {
-            ItemData it = l == null || l.List == null ? null : l.Item(true, false);
+            ItemData it = l == null || l.List == null ? null : l.Item(true);
             if (it == null)
-            {
                 return new Dictionary<string, object>();
-            }
             bool bFile = l.IsFile;
             string strName = Store.Leaf(l.Url);
             string raw;
@@ -348,9 +288,7 @@ namespace Microsoft.SharePoint.Client
                 d["File_x0020_Size"] = new FileInfo(l.Disk).Length;
             }
             foreach (FieldData f in l.List.Fields)
-            {
                 d[f.Name] = it.Values.TryGetValue(f.Name, out raw) ? FromRaw(l, f, raw) : null;
-            }
             return d;
         }
 
@@ -372,9 +310,7 @@ namespace Microsoft.SharePoint.Client
                         ItemData ti = target == null ? null : target.Items.FirstOrDefault(x => x.Id == id);
                         string strValue = null;
                         if (ti != null && !(ti.Values.TryGetValue(f.LookupField ?? "Title", out strValue)) && f.LookupField == "FileLeafRef")
-                        {
                             strValue = Store.Leaf("/" + ti.Path);
-                        }
                         return new FieldLookupValue { LookupId = id, LookupValue = strValue };
                     case "TaxonomyFieldType":
                         string[] parts = raw.Split('|');
@@ -409,15 +345,11 @@ namespace Microsoft.SharePoint.Client
         {
             ListData d = m_list.Data;
             if (d == null)
-            {
                 throw new ServerException(m_list.Missing);
-            }
             string folder = m_query.FolderServerRelativePath != null ? m_query.FolderServerRelativePath.DecodedUrl : m_query.FolderServerRelativeUrl ?? m_list.RootUrl;
             Loc fl = Store.Locate(folder);
             if (fl == null || fl.List == null || fl.List.Id != d.Id || !fl.IsDir)
-            {
                 throw Store.NotFound();
-            }
             string xml = m_query.ViewXml ?? "";
             Match scope = Regex.Match(xml, "Scope=['\"](\\w+)['\"]");
             Match eq = Regex.Match(xml, "<Eq>\\s*<FieldRef\\s+Name=['\"]([^'\"]+)['\"]\\s*/>\\s*<Value[^>]*>(.*?)</Value>\\s*</Eq>", RegexOptions.Singleline);
@@ -441,10 +373,8 @@ namespace Microsoft.SharePoint.Client
             foreach (KeyValuePair<ItemData, Loc> kv in found.Where(x => x.Key.Id > nAfter).OrderBy(x => x.Key.Id))
             {
                 Dictionary<string, object> values = ListItem.Compute(kv.Value);
-                if (eq.Success && !Matches(values, eq.Groups[1].Value, WebUtility.HtmlDecode(eq.Groups[2].Value)))
-                {
+                if (eq.Success && !Matches(values, (FieldCollection.Find(d, WebUtility.HtmlDecode(eq.Groups[1].Value)) ?? new FieldData { Name = eq.Groups[1].Value }).Name, WebUtility.HtmlDecode(eq.Groups[2].Value)))
                     continue;
-                }
                 if (result.Count == nLimit)
                 {
                     m_next = new ListItemCollectionPosition { PagingInfo = "Paged=TRUE&p_ID=" + result[result.Count - 1].Id };
@@ -460,9 +390,7 @@ namespace Microsoft.SharePoint.Client
         {
             object o;
             if (!values.TryGetValue(field, out o) || o == null)
-            {
                 return string.IsNullOrEmpty(value);
-            }
             FieldLookupValue lv = o as FieldLookupValue;
             string s = lv != null ? lv.LookupValue : o is bool ? ((bool)o ? "1" : "0") : Convert.ToString(o, CultureInfo.InvariantCulture);
             return string.Equals(s, value, StringComparison.OrdinalIgnoreCase) || (lv != null && lv.LookupId.ToString() == value);
@@ -475,13 +403,9 @@ namespace Microsoft.SharePoint.Client
                 string child = rel == "" ? fi.Name : rel + "/" + fi.Name;
                 bool bDir = fi is DirectoryInfo;
                 if (!bDir || !bRecursive || bFolders)
-                {
                     entries.Add(child);
-                }
                 if (bDir && bRecursive)
-                {
                     Collect(fi.FullName, child, true, bFolders, entries);
-                }
             }
         }
     }
@@ -491,9 +415,7 @@ namespace Microsoft.SharePoint.Client
         internal List m_list;
         internal string m_strName;
 
-        internal Field()
-        {
-        }
+        internal Field() { }
 
         internal Field(ClientRuntimeContext ctx, List list, string name) : base(ctx)
         {
@@ -515,7 +437,6 @@ namespace Microsoft.SharePoint.Client
 
         public string Title { get { return D.Title ?? D.Name; } }
         public string StaticName { get { return D.Name; } }
-        public string InternalName { get { return D.Name; } }
         public string TypeAsString { get { return D.Type; } }
         public FieldType FieldTypeKind { get { FieldType k; return Enum.TryParse(D.Type, out k) ? k : FieldType.Invalid; } }
         public bool Hidden { get { return D.Hidden; } }
@@ -523,26 +444,19 @@ namespace Microsoft.SharePoint.Client
         public bool Required { get { return D.Required; } }
         public string DefaultValue { get { return D.Default; } }
 
-        public void Update()
-        {
-            m_ctx.Enqueue(OnLoad);
-        }
+        public void Update() => m_ctx.Enqueue(OnLoad);
     }
 
     public class FieldChoice : Field
     {
-        internal FieldChoice()
-        {
-        }
+        internal FieldChoice() { }
 
         public string[] Choices { get { return D.Choices ?? new string[0]; } }
     }
 
     public class FieldLookup : Field
     {
-        internal FieldLookup()
-        {
-        }
+        internal FieldLookup() { }
 
         public string LookupList { get { return D.LookupList; } }
         public string LookupField { get { return D.LookupField; } }
@@ -550,9 +464,7 @@ namespace Microsoft.SharePoint.Client
 
     public class FieldDateTime : Field
     {
-        internal FieldDateTime()
-        {
-        }
+        internal FieldDateTime() { }
 
         public DateTimeFieldFormatType DisplayFormat { get { return D.DateOnly ? DateTimeFieldFormatType.DateOnly : DateTimeFieldFormatType.DateTime; } }
     }
@@ -581,10 +493,7 @@ namespace Microsoft.SharePoint.Client
 
         private readonly List m_list;
 
-        internal FieldCollection(ClientRuntimeContext ctx, List list) : base(ctx)
-        {
-            m_list = list;
-        }
+        internal FieldCollection(ClientRuntimeContext ctx, List list) : base(ctx) => m_list = list;
 
         internal static FieldData Custom(ListData list, string name)
         {
@@ -594,9 +503,7 @@ namespace Microsoft.SharePoint.Client
         internal static FieldData Find(ListData list, string name)
         {
             if (list == null)
-            {
                 return null;
-            }
             IEnumerable<FieldData> all = s_builtIn.Concat(list.Fields);
             return all.FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase)) ?? all.FirstOrDefault(f => string.Equals(f.Title, name, StringComparison.OrdinalIgnoreCase));
         }
@@ -605,9 +512,7 @@ namespace Microsoft.SharePoint.Client
         {
             ListData d = m_list.Data;
             if (d == null)
-            {
                 throw new ServerException(m_list.Missing);
-            }
             return s_builtIn.Concat(d.Fields).Select(f => Create(f)).ToList();
         }
 
@@ -628,15 +533,9 @@ namespace Microsoft.SharePoint.Client
             return field;
         }
 
-        public Field GetByInternalNameOrTitle(string strName)
-        {
-            return new Field(m_ctx, m_list, strName);
-        }
+        public Field GetByInternalNameOrTitle(string strName) => new Field(m_ctx, m_list, strName);
 
-        public Field GetByTitle(string title)
-        {
-            return new Field(m_ctx, m_list, title);
-        }
+        public Field GetByTitle(string title) => new Field(m_ctx, m_list, title);
     }
 
     public class ContentTypeId
@@ -648,10 +547,7 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly CTData m_data;
 
-        internal ContentType(ClientRuntimeContext ctx, CTData data) : base(ctx)
-        {
-            m_data = data;
-        }
+        internal ContentType(ClientRuntimeContext ctx, CTData data) : base(ctx) => m_data = data;
 
         public ContentTypeId Id { get { return new ContentTypeId { StringValue = m_data.Id }; } }
         public string Name { get { return m_data.Name; } }
@@ -663,18 +559,13 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly List m_list;
 
-        internal ContentTypeCollection(ClientRuntimeContext ctx, List list) : base(ctx)
-        {
-            m_list = list;
-        }
+        internal ContentTypeCollection(ClientRuntimeContext ctx, List list) : base(ctx) => m_list = list;
 
         internal override IEnumerable<ContentType> Fetch()
         {
             ListData d = m_list.Data;
             if (d == null)
-            {
                 throw new ServerException(m_list.Missing);
-            }
             return d.ContentTypes.Select(c => new ContentType(m_ctx, c)).ToList();
         }
     }

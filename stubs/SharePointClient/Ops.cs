@@ -9,30 +9,19 @@ namespace Microsoft.SharePoint.Client
 {
     internal static partial class Store
     {
-        internal static ServerException NotFound()
-        {
-            return new ServerException("File Not Found.");
-        }
+        internal static ServerException NotFound() => new ServerException("File Not Found.");
 
         internal static Loc FileLoc(string url)
         {
             Loc l = Locate(url);
             if (l == null || l.List == null || !l.IsFile)
-            {
                 throw NotFound();
-            }
             return l;
         }
 
-        private static string BlobDir(string web, Guid list, int id)
-        {
-            return Path.Combine(Disk(web), Side, "v", list.ToString("N"), id.ToString());
-        }
+        private static string BlobDir(string web, Guid list, int id) => Path.Combine(Disk(web), Side, "v", list.ToString("N"), id.ToString());
 
-        internal static string Blob(Loc l, ItemData it, string name)
-        {
-            return Path.Combine(BlobDir(l.WebUrl, l.List.Id, it.Id), name);
-        }
+        internal static string Blob(Loc l, ItemData it, string name) => Path.Combine(BlobDir(l.WebUrl, l.List.Id, it.Id), name);
 
         private static void MoveBlobs(string web, Guid fromList, int fromId, Guid toList, int toId)
         {
@@ -59,9 +48,7 @@ namespace Microsoft.SharePoint.Client
             it.Versions.RemoveAll(v => v.Num == it.Num);
             it.Versions.Add(new VersionData { Major = it.Major, Minor = it.Minor, Created = it.VTime, By = it.Editor, Comment = it.Comment, Size = new FileInfo(blob).Length });
             while (l.List.MajorLimit > 0 && it.Versions.Count(v => v.Minor == 0) + (it.Minor == 0 ? 1 : 0) > l.List.MajorLimit)
-            {
                 DeleteVersion(l, it, it.Versions[0]);
-            }
         }
 
         private static void Bump(ListData list, ItemData it, bool bMajor)
@@ -72,9 +59,7 @@ namespace Microsoft.SharePoint.Client
                 it.Minor = 0;
             }
             else
-            {
                 it.Minor++;
-            }
         }
 
         /// <summary>Before a change outside a check-out: the current version goes to the history and the next is numbered.</summary>
@@ -83,15 +68,11 @@ namespace Microsoft.SharePoint.Client
             if (it.CheckedOutBy != 0)
             {
                 if (it.CheckedOutBy != user)
-                {
                     throw Locked(l, it);
-                }
                 return;
             }
             if (l.List.ForceCheckout && l.IsFile)
-            {
                 throw new ServerException(string.Format("The file \"{0}\" is not checked out. You must first check out this document before making changes.", l.Url));
-            }
             if (l.List.Versioning && l.IsFile)
             {
                 Push(l, it, l.Disk);
@@ -127,9 +108,7 @@ namespace Microsoft.SharePoint.Client
             l.List.Reindex();
             string dir = BlobDir(l.WebUrl, l.List.Id, it.Id);
             if (Directory.Exists(dir))
-            {
                 Directory.Delete(dir, true);
-            }
         }
 
         /// <summary>Creates or overwrites a document from a stream; a new one starts its version history.</summary>
@@ -137,34 +116,22 @@ namespace Microsoft.SharePoint.Client
         {
             Loc l = Locate(url);
             if (l == null || l.List == null || string.IsNullOrEmpty(l.Rel) || l.IsDir || !Directory.Exists(Path.GetDirectoryName(l.Disk)))
-            {
                 throw new ServerException(string.Format("The folder of \"{0}\" does not exist.", Norm(url, false)));
-            }
             bool bExists = l.IsFile;
             if (bExists && !bOverwrite)
-            {
                 throw new ServerException(string.Format("A file with the name {0} already exists.", l.Url));
-            }
             ItemData it = l.Item(true, false);
             if (!bExists && it != null)
-            {
                 Forget(l, it);
-            }
             if (bExists)
-            {
                 BeforeChange(l, it, user);
-            }
             using (FileStream fs = System.IO.File.Create(l.Disk))
             {
                 if (content != null)
-                {
                     content.CopyTo(fs);
-                }
             }
             if (!bExists)
-            {
                 Created(l, l.Item(true, false), user);
-            }
             Save(l.WebUrl, l.Web);
             return l;
         }
@@ -174,9 +141,7 @@ namespace Microsoft.SharePoint.Client
             string target = url.StartsWith("/") ? Norm(url, false) : Join(parent, url);
             Loc l = Locate(target);
             if (l == null || l.List == null || string.IsNullOrEmpty(l.Rel) || l.IsFile)
-            {
                 throw new ServerException(string.Format("Cannot create folder \"{0}\".", target));
-            }
             if (!l.IsDir)
             {
                 Directory.CreateDirectory(l.Disk);
@@ -191,13 +156,9 @@ namespace Microsoft.SharePoint.Client
         internal static void CheckOut(Loc l, ItemData it, int user)
         {
             if (it.CheckedOutBy == user)
-            {
                 return;
-            }
             if (it.CheckedOutBy != 0)
-            {
                 throw Locked(l, it);
-            }
             string co = Blob(l, it, "co");
             Directory.CreateDirectory(Path.GetDirectoryName(co));
             System.IO.File.Copy(l.Disk, co, true);
@@ -210,13 +171,9 @@ namespace Microsoft.SharePoint.Client
         internal static void UndoCheckOut(Loc l, ItemData it, int user)
         {
             if (it.CheckedOutBy == 0)
-            {
                 throw new ServerException(string.Format("The file \"{0}\" is not checked out.", l.Url));
-            }
             if (it.Draft0)
-            {
                 throw new ServerException("You cannot discard check out because there is no checked in version of the document. Please delete the document instead.");
-            }
             string co = Blob(l, it, "co");
             if (System.IO.File.Exists(co))
             {
@@ -233,13 +190,9 @@ namespace Microsoft.SharePoint.Client
         internal static void CheckIn(Loc l, ItemData it, string comment, CheckinType type, int user)
         {
             if (it.CheckedOutBy == 0)
-            {
                 throw new ServerException(string.Format("The file \"{0}\" is not checked out.", l.Url));
-            }
             if (it.CheckedOutBy != user)
-            {
                 throw Locked(l, it);
-            }
             string co = Blob(l, it, "co");
             if (it.Draft0)
             {
@@ -254,9 +207,7 @@ namespace Microsoft.SharePoint.Client
                 Bump(l.List, it, type == CheckinType.MajorCheckIn);
             }
             if (System.IO.File.Exists(co))
-            {
                 System.IO.File.Delete(co);
-            }
             it.CheckedOutBy = 0;
             it.CheckoutValues = null;
             it.Comment = comment;
@@ -269,9 +220,7 @@ namespace Microsoft.SharePoint.Client
         {
             VersionData v = it.Versions.FirstOrDefault(x => x.Label == label);
             if (v == null)
-            {
                 throw new ServerException(string.Format("Version {0} of the file does not exist.", label));
-            }
             return v;
         }
 
@@ -287,9 +236,7 @@ namespace Microsoft.SharePoint.Client
         {
             string blob = Blob(l, it, v.Num.ToString());
             if (System.IO.File.Exists(blob))
-            {
                 System.IO.File.Delete(blob);
-            }
             it.Versions.Remove(v);
         }
 
@@ -308,14 +255,10 @@ namespace Microsoft.SharePoint.Client
             Loc l = rest.Length == 2 && int.TryParse(rest[0], out num) ? Locate(Join(i == 0 ? "/" : url.Substring(0, i), rest[1])) : null;
             ItemData it = l == null || l.List == null || !l.IsFile ? null : l.Item(false);
             if (it == null)
-            {
                 return null;
-            }
             num = int.Parse(rest[0]);
             if (num == it.Num)
-            {
                 return l.Disk;
-            }
             string blob = Blob(l, it, num.ToString());
             return it.Versions.Any(v => v.Num == num) && System.IO.File.Exists(blob) ? blob : null;
         }
@@ -323,13 +266,9 @@ namespace Microsoft.SharePoint.Client
         internal static long Size(string path, bool bHidden)
         {
             if (System.IO.File.Exists(path))
-            {
                 return new FileInfo(path).Length;
-            }
             if (!Directory.Exists(path))
-            {
                 return 0;
-            }
             DirectoryInfo di = new DirectoryInfo(path);
             return di.GetFiles().Where(f => bHidden || !Hidden(f.Name)).Sum(f => f.Length) + di.GetDirectories().Where(d => bHidden || !Hidden(d.Name)).Sum(d => Size(d.FullName, bHidden));
         }
@@ -344,39 +283,25 @@ namespace Microsoft.SharePoint.Client
         {
             Loc s = Locate(src);
             if (s == null || s.List == null || string.IsNullOrEmpty(s.Rel) || !(s.IsFile || s.IsDir))
-            {
                 throw NotFound();
-            }
             Loc d = Locate(dst);
             if (d == null || d.List == null || string.IsNullOrEmpty(d.Rel) || d.WebUrl != s.WebUrl || !Directory.Exists(Path.GetDirectoryName(d.Disk)))
-            {
                 throw new ServerException(string.Format("The destination \"{0}\" is not valid.", Norm(dst, false)));
-            }
             if (string.Equals(s.Url, d.Url, StringComparison.Ordinal))
-            {
                 return;
-            }
             if (d.IsFile || d.IsDir)
             {
                 if (!bOverwrite || s.IsDir || d.IsDir)
-                {
                     throw new ServerException(string.Format("A file or folder with the name {0} already exists.", d.Url));
-                }
                 ItemData old = d.Item(false);
                 if (old != null)
-                {
                     Forget(d, old);
-                }
                 System.IO.File.Delete(d.Disk);
             }
             if (s.IsFile)
-            {
                 System.IO.File.Move(s.Disk, d.Disk);
-            }
             else
-            {
                 Directory.Move(s.Disk, d.Disk);
-            }
             foreach (ItemData it in Below(s))
             {
                 it.Path = d.Rel + it.Path.Substring(s.Rel.Length);
@@ -399,9 +324,7 @@ namespace Microsoft.SharePoint.Client
         {
             Loc l = Locate(url);
             if (l == null || l.List == null || !(l.IsFile || l.IsDir) || (type == RecycleBinItemType.List) != string.IsNullOrEmpty(l.Rel))
-            {
                 throw type == RecycleBinItemType.List ? new ServerException("List does not exist.") : NotFound();
-            }
             string site = SiteOf(l.WebUrl);
             WebData sd = Web(site);
             RecycleData r = new RecycleData { Id = Guid.NewGuid(), Title = Leaf(l.Url), DirName = Parent(l.Url).TrimStart('/'), Type = type, Deleted = DateTime.UtcNow, By = user, Size = Size(l.Disk, false), ListId = l.List.Id };
@@ -419,13 +342,9 @@ namespace Microsoft.SharePoint.Client
                 l.List.Reindex();
             }
             if (l.IsFile)
-            {
                 System.IO.File.Move(l.Disk, Path.Combine(bin, r.Title));
-            }
             else
-            {
                 Directory.Move(l.Disk, Path.Combine(bin, r.Title));
-            }
             sd.Recycle.Add(r);
             Save(l.WebUrl, l.Web);
             Save(site, sd);
@@ -436,9 +355,7 @@ namespace Microsoft.SharePoint.Client
         {
             RecycleData r = Web(site).Recycle.FirstOrDefault(x => x.Id == id);
             if (r == null)
-            {
                 throw new ServerException("The item does not exist in the recycle bin. It may have been restored or deleted.");
-            }
             return r;
         }
 
@@ -450,19 +367,13 @@ namespace Microsoft.SharePoint.Client
             string disk = Disk(target);
             string web = WebOf(Parent(target));
             if (System.IO.File.Exists(disk) || Directory.Exists(disk) || web == null)
-            {
                 throw new ServerException(string.Format("A file or folder with the name {0} already exists, or its site is gone.", target));
-            }
             Directory.CreateDirectory(Path.GetDirectoryName(disk));
             string src = Path.Combine(Disk(site), Side, "bin", r.Id.ToString("N"), r.Title);
             if (System.IO.File.Exists(src))
-            {
                 System.IO.File.Move(src, disk);
-            }
             else
-            {
                 Directory.Move(src, disk);
-            }
             if (r.List != null)
             {
                 WebData wd = Web(web);
@@ -505,16 +416,12 @@ namespace Microsoft.SharePoint.Client
                 foreach (string d in r.List != null ? new[] { dir } : r.Items.Select(it => Path.Combine(dir, it.Id.ToString())))
                 {
                     if (Directory.Exists(d))
-                    {
                         Directory.Delete(d, true);
-                    }
                 }
             }
             string bin = Path.Combine(Disk(site), Side, "bin", r.Id.ToString("N"));
             if (Directory.Exists(bin))
-            {
                 Directory.Delete(bin, true);
-            }
             sd.Recycle.Remove(r);
             Save(site, sd);
         }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
-using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
 
@@ -57,10 +56,7 @@ namespace Microsoft.SharePoint.Client
 
         public string UserName { get; private set; }
 
-        public NetworkCredential GetCredential(Uri uri, string authType)
-        {
-            return new NetworkCredential(UserName, m_password);
-        }
+        public NetworkCredential GetCredential(Uri uri, string authType) => new NetworkCredential(UserName, m_password);
     }
 
     public class WebRequestExecutor
@@ -113,9 +109,7 @@ namespace Microsoft.SharePoint.Client
         public T CastTo<T>(ClientObject obj) where T : ClientObject
         {
             if (obj is T)
-            {
                 return (T)obj;
-            }
             T result = (T)Activator.CreateInstance(typeof(T), true);
             result.Assign(obj);
             return result;
@@ -131,26 +125,17 @@ namespace Microsoft.SharePoint.Client
                 m_lstQueue.Clear();
             }
             foreach (Action a in lst)
-            {
                 a();
-            }
         }
 
-        public void RetryQuery(ClientRequest request)
-        {
-            ExecuteQuery();
-        }
+        public void RetryQuery(ClientRequest request) => ExecuteQuery();
 
-        public void Dispose()
-        {
-        }
+        public void Dispose() { }
 
         internal void Enqueue(Action a)
         {
             lock (m_lstQueue)
-            {
                 m_lstQueue.Add(a);
-            }
         }
 
         /// <summary>Id of the signed-in user in the user directory (valid after ExecuteQuery).</summary>
@@ -170,32 +155,22 @@ namespace Microsoft.SharePoint.Client
             {
                 FormsAuthenticationLoginInfo info = FormsAuthenticationLoginInfo;
                 if (info != null && !string.IsNullOrEmpty(info.LoginName) && !string.IsNullOrEmpty(info.Password))
-                {
                     strUser = info.LoginName;
-                }
             }
             else if (Credentials != null)
             {
                 NetworkCredential nc = Credentials.GetCredential(new Uri(Url), "NTLM");
                 if (nc != null && !string.IsNullOrEmpty(nc.UserName) && !string.IsNullOrEmpty(nc.Password))
-                {
                     strUser = nc.UserName;
-                }
             }
             if (strUser == null && request != null && request.CookieContainer != null && request.CookieContainer.GetCookies(request.RequestUri).Count > 0)
-            {
                 strUser = Environment.UserName;
-            }
             if (strUser == null)
-            {
                 throw new WebException("The remote server returned an error: (401) Unauthorized.", WebExceptionStatus.ProtocolError);
-            }
             lock (Store.Sync)
             {
                 if (!(IsAdmin ? Store.Root != null : Store.IsWeb(WebUrl)))
-                {
                     throw new WebException(string.Format("The remote server returned an error: (404) Not Found. (no site folder for '{0}' under {1})", WebUrl, Store.Env), WebExceptionStatus.ProtocolError);
-                }
                 Store.SignedIn(strUser, IsAdmin ? null : WebUrl);
             }
             m_strUser = strUser;
@@ -206,9 +181,7 @@ namespace Microsoft.SharePoint.Client
     {
         private Web m_web;
 
-        public ClientContext(string webFullUrl) : base(webFullUrl)
-        {
-        }
+        public ClientContext(string webFullUrl) : base(webFullUrl) { }
 
         public Web Web { get { return m_web ?? (m_web = new Web(this, WebUrl, IsAdmin)); } }
 
@@ -220,38 +193,28 @@ namespace Microsoft.SharePoint.Client
         internal ClientRuntimeContext m_ctx;
         internal bool m_bLoaded;
 
-        internal ClientObject()
-        {
-        }
+        internal ClientObject() { }
 
-        internal ClientObject(ClientRuntimeContext ctx)
-        {
-            m_ctx = ctx;
-        }
+        internal ClientObject(ClientRuntimeContext ctx) => m_ctx = ctx;
 
         public ClientRuntimeContext Context { get { return m_ctx; } }
 
         public bool? ServerObjectIsNull { get { return m_bLoaded ? !SafeExists() : (bool?)null; } }
 
-        public bool IsPropertyAvailable(string propertyName)
+        public bool IsPropertyAvailable(string propertyName) => !(this is ListItem && propertyName == "TimeCreated");
+
+        public bool IsObjectPropertyInstantiated(string propertyName) => Instantiated(propertyName);
+
+        internal ClientResult<T> Queue<T>(Func<T> f)
         {
-            return !(this is ListItem && propertyName == "TimeCreated");
+            ClientResult<T> result = new ClientResult<T>();
+            m_ctx.Enqueue(() => result.Value = f());
+            return result;
         }
 
-        public bool IsObjectPropertyInstantiated(string propertyName)
-        {
-            return Instantiated(propertyName);
-        }
+        internal virtual bool Instantiated(string propertyName) => false;
 
-        internal virtual bool Instantiated(string propertyName)
-        {
-            return false;
-        }
-
-        internal virtual bool Present()
-        {
-            return true;
-        }
+        internal virtual bool Present() => true;
 
         internal virtual string Missing { get { return "File Not Found."; } }
 
@@ -260,9 +223,7 @@ namespace Microsoft.SharePoint.Client
             try
             {
                 lock (Store.Sync)
-                {
                     return Present();
-                }
             }
             catch (Exception)
             {
@@ -273,16 +234,12 @@ namespace Microsoft.SharePoint.Client
         internal virtual void OnLoad()
         {
             if (!SafeExists())
-            {
                 throw new ServerException(Missing);
-            }
             m_bLoaded = true;
             Refresh();
         }
 
-        internal virtual void Refresh()
-        {
-        }
+        internal virtual void Refresh() { }
 
         internal virtual void Assign(ClientObject src)
         {
@@ -296,15 +253,10 @@ namespace Microsoft.SharePoint.Client
         private List<T> m_lst;
         private IQueryable<T> m_query;
 
-        internal ClientObjectCollection(ClientRuntimeContext ctx) : base(ctx)
-        {
-        }
+        internal ClientObjectCollection(ClientRuntimeContext ctx) : base(ctx) { }
 
         /// <summary>Computes the members from the store; throws ServerException when the owner is missing.</summary>
-        internal virtual IEnumerable<T> Fetch()
-        {
-            return Enumerable.Empty<T>();
-        }
+        internal virtual IEnumerable<T> Fetch() => Enumerable.Empty<T>();
 
         internal List<T> Items
         {
@@ -345,10 +297,7 @@ namespace Microsoft.SharePoint.Client
 
         public T this[int index] { get { return Items[index]; } }
 
-        public IEnumerator<T> GetEnumerator()
-        {
-            return Items.GetEnumerator();
-        }
+        public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator()
         {
@@ -358,9 +307,7 @@ namespace Microsoft.SharePoint.Client
         private IEnumerable<T> Deferred()
         {
             foreach (T t in Items)
-            {
                 yield return t;
-            }
         }
 
         private IQueryable<T> Query { get { return m_query ?? (m_query = new EnumerableQuery<T>(Deferred())); } }
@@ -379,14 +326,9 @@ namespace Microsoft.SharePoint.Client
 
     public sealed class ResourcePath
     {
-        private ResourcePath()
-        {
-        }
+        private ResourcePath() { }
 
-        public static ResourcePath FromDecodedUrl(string decodedUrl)
-        {
-            return new ResourcePath { DecodedUrl = decodedUrl };
-        }
+        public static ResourcePath FromDecodedUrl(string decodedUrl) => new ResourcePath { DecodedUrl = decodedUrl };
 
         public string DecodedUrl { get; private set; }
     }
@@ -398,29 +340,20 @@ namespace Microsoft.SharePoint.Client.Utilities
 
     public static class HttpUtility
     {
-        public static string HtmlEncode(string s)
-        {
-            return WebUtility.HtmlEncode(s);
-        }
+        public static string HtmlEncode(string s) => WebUtility.HtmlEncode(s);
 
         /// <summary>Percent-encodes what a URL path can't carry (space, %, #, ?, non-ASCII ...); keeps '/' and ':'.</summary>
         public static string UrlPathEncode(string str, bool fUsedInHtmlAttribute)
         {
             if (str == null)
-            {
                 return null;
-            }
             StringBuilder sb = new StringBuilder();
             foreach (byte b in Encoding.UTF8.GetBytes(str))
             {
                 if (b <= 0x20 || b >= 0x7F || "\"#%<>?[\\]^`{|}".IndexOf((char)b) >= 0 || (fUsedInHtmlAttribute && b == '\''))
-                {
                     sb.AppendFormat("%{0:X2}", b);
-                }
                 else
-                {
                     sb.Append((char)b);
-                }
             }
             return sb.ToString();
         }

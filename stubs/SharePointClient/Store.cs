@@ -156,10 +156,7 @@ namespace Microsoft.SharePoint.Client
             return m_index.TryGetValue(rel, out it) ? it : null;
         }
 
-        public void Reindex()
-        {
-            m_index = null;
-        }
+        public void Reindex() => m_index = null;
     }
 
     [DataContract]
@@ -221,9 +218,7 @@ namespace Microsoft.SharePoint.Client
         public ItemData Item(bool bCreate, bool bSave = true)
         {
             if (List == null || string.IsNullOrEmpty(Rel))
-            {
                 return null;
-            }
             ItemData it = List.Find(Rel);
             if (it == null && bCreate && (IsFile || IsDir))
             {
@@ -236,9 +231,7 @@ namespace Microsoft.SharePoint.Client
                 }
                 List.Items.Add(it);
                 if (bSave)
-                {
                     Store.Save(WebUrl, Web);
-                }
             }
             return it;
         }
@@ -273,9 +266,7 @@ namespace Microsoft.SharePoint.Client
         internal static string Norm(string url, bool bDecode)
         {
             if (string.IsNullOrEmpty(url))
-            {
                 return "/";
-            }
             Uri u;
             if (url.Contains("://") && Uri.TryCreate(url, UriKind.Absolute, out u))
             {
@@ -283,47 +274,31 @@ namespace Microsoft.SharePoint.Client
                 bDecode = true;
             }
             if (bDecode)
-            {
                 url = Uri.UnescapeDataString(url);
-            }
-            string[] parts = url.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            return "/" + string.Join("/", parts);
+            return "/" + string.Join("/", url.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Where(p => p != "." && p != ".."));
         }
 
         internal static string Disk(string url)
         {
             string root = Root;
             if (root == null || url == null)
-            {
                 return null;
-            }
             return url == "/" ? root : Path.Combine(root, url.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
         }
 
         internal static string Parent(string url)
         {
             if (url == null || url == "/")
-            {
                 return null;
-            }
             int i = url.LastIndexOf('/');
             return i <= 0 ? "/" : url.Substring(0, i);
         }
 
-        internal static string Leaf(string url)
-        {
-            return url == null ? null : url.Substring(url.LastIndexOf('/') + 1);
-        }
+        internal static string Leaf(string url) => url == null ? null : url.Substring(url.LastIndexOf('/') + 1);
 
-        internal static string Join(string a, string b)
-        {
-            return Norm(a + "/" + b, false);
-        }
+        internal static string Join(string a, string b) => Norm(a + "/" + b, false);
 
-        internal static bool Hidden(string name)
-        {
-            return name.StartsWith(".");
-        }
+        internal static bool Hidden(string name) => name.StartsWith(".");
 
         internal static bool IsWeb(string url)
         {
@@ -336,9 +311,7 @@ namespace Microsoft.SharePoint.Client
             for (string p = url; p != null; p = Parent(p))
             {
                 if (IsWeb(p))
-                {
                     return p;
-                }
             }
             return null;
         }
@@ -352,9 +325,7 @@ namespace Microsoft.SharePoint.Client
         internal static string SiteOf(string web)
         {
             while (web != null && !IsSiteCollection(web))
-            {
                 web = WebOf(Parent(web));
-            }
             return web;
         }
 
@@ -380,9 +351,7 @@ namespace Microsoft.SharePoint.Client
             {
                 string name = Path.GetFileName(dir);
                 if (Hidden(name) || System.IO.File.Exists(Path.Combine(dir, Marker)) || (web == "/" && s_managed.Contains(name, StringComparer.OrdinalIgnoreCase)))
-                {
                     continue;
-                }
                 ListData l = d.Lists.FirstOrDefault(x => string.Equals(x.Folder, name, StringComparison.OrdinalIgnoreCase));
                 if (l == null)
                 {
@@ -393,9 +362,7 @@ namespace Microsoft.SharePoint.Client
                 result.Add(l);
             }
             if (bChanged)
-            {
                 Save(web, d);
-            }
             return result;
         }
 
@@ -404,9 +371,7 @@ namespace Microsoft.SharePoint.Client
             url = Norm(url, false);
             string web = WebOf(url);
             if (web == null)
-            {
                 return null;
-            }
             Loc l = new Loc { Url = url, WebUrl = web, Web = Web(web), Disk = Disk(url) };
             if (url != web)
             {
@@ -416,17 +381,12 @@ namespace Microsoft.SharePoint.Client
                 l.List = Lists(web, l.Web).FirstOrDefault(x => string.Equals(x.Folder, lib, StringComparison.OrdinalIgnoreCase));
                 l.Rel = i < 0 ? "" : rest.Substring(i + 1);
                 if (rest.Split('/').Any(Hidden))
-                {
                     l.List = null;
-                }
             }
             return l;
         }
 
-        internal static string ItemUrl(Loc l, string rel)
-        {
-            return Join(Join(l.WebUrl, l.List.Folder), rel);
-        }
+        internal static string ItemUrl(Loc l, string rel) => Join(Join(l.WebUrl, l.List.Folder), rel);
 
         internal static WebData Web(string web)
         {
@@ -440,31 +400,21 @@ namespace Microsoft.SharePoint.Client
             return d;
         }
 
-        internal static void Save(string web, WebData d)
-        {
-            Write(Path.Combine(Disk(web), Side, "web.json"), d);
-        }
+        internal static void Save(string web, WebData d) => Write(Path.Combine(Disk(web), Side, "web.json"), d);
 
-        internal static DirData Dir()
-        {
-            return Read<DirData>(Path.Combine(Root, Side, "users.json"));
-        }
+        internal static DirData Dir() => Read<DirData>(Path.Combine(Root, Side, "users.json"));
 
         internal static UserData User(int id)
         {
             if (id == 0)
-            {
                 return new UserData { Id = 0, Login = "SHAREPOINT\\system", Title = "System Account", Type = 1 };
-            }
             return Root == null ? null : Dir().Users.FirstOrDefault(u => u.Id == id);
         }
 
         internal static UserData User(string login)
         {
             if (string.IsNullOrEmpty(login) || Root == null)
-            {
                 return null;
-            }
             string bare = login.Substring(Math.Max(login.LastIndexOf('|'), login.LastIndexOf('\\')) + 1);
             return Dir().Users.FirstOrDefault(u => string.Equals(u.Login, login, StringComparison.OrdinalIgnoreCase) || string.Equals(u.Login, bare, StringComparison.OrdinalIgnoreCase) || string.Equals(u.Title, login, StringComparison.OrdinalIgnoreCase));
         }
@@ -519,26 +469,19 @@ namespace Microsoft.SharePoint.Client
             }
         }
 
-        internal static void Op(Action a)
-        {
-            Op<bool>(() => { a(); return true; });
-        }
+        internal static void Op(Action a) => Op<bool>(() => { a(); return true; });
 
         internal static T Read<T>(string file) where T : class, new()
         {
             KeyValuePair<DateTime, object> kv;
             DateTime stamp = System.IO.File.Exists(file) ? System.IO.File.GetLastWriteTimeUtc(file) : DateTime.MinValue;
             if (s_cache.TryGetValue(file, out kv) && kv.Key == stamp && stamp != DateTime.MinValue)
-            {
                 return (T)kv.Value;
-            }
             T data = new T();
             if (stamp != DateTime.MinValue)
             {
                 using (FileStream fs = System.IO.File.OpenRead(file))
-                {
                     data = (T)Serializer(typeof(T)).ReadObject(fs);
-                }
                 s_cache[file] = new KeyValuePair<DateTime, object>(stamp, data);
             }
             return data;
@@ -550,13 +493,9 @@ namespace Microsoft.SharePoint.Client
             string tmp = file + ".tmp";
             using (FileStream fs = System.IO.File.Create(tmp))
             using (XmlDictionaryWriter w = JsonReaderWriterFactory.CreateJsonWriter(fs, Encoding.UTF8, false, true))
-            {
                 Serializer(typeof(T)).WriteObject(w, data);
-            }
             if (System.IO.File.Exists(file))
-            {
                 System.IO.File.Delete(file);
-            }
             System.IO.File.Move(tmp, file);
             s_cache[file] = new KeyValuePair<DateTime, object>(System.IO.File.GetLastWriteTimeUtc(file), data);
         }

@@ -7,21 +7,16 @@ using System.Linq;
 
 namespace Microsoft.SharePoint.Client
 {
-    public enum BaseType { None = -1, GenericList = 0, DocumentLibrary = 1 }
+    public enum BaseType { DocumentLibrary = 1 }
     public enum ListTemplateType { DocumentLibrary = 101 }
 
     public class Principal : ClientObject
     {
         private readonly Func<UserData> m_resolve;
 
-        internal Principal()
-        {
-        }
+        internal Principal() { }
 
-        internal Principal(ClientRuntimeContext ctx, Func<UserData> resolve) : base(ctx)
-        {
-            m_resolve = resolve;
-        }
+        internal Principal(ClientRuntimeContext ctx, Func<UserData> resolve) : base(ctx) => m_resolve = resolve;
 
         internal UserData Data { get { return Store.Op(() => m_resolve == null ? null : m_resolve()) ?? new UserData(); } }
         internal override bool Present() { return m_resolve != null && m_resolve() != null; }
@@ -34,15 +29,9 @@ namespace Microsoft.SharePoint.Client
 
     public class User : Principal
     {
-        internal User()
-        {
-        }
+        internal User() { }
 
-        internal User(ClientRuntimeContext ctx, Func<UserData> resolve) : base(ctx, resolve)
-        {
-        }
-
-        public string Email { get { return Data.Email; } }
+        internal User(ClientRuntimeContext ctx, Func<UserData> resolve) : base(ctx, resolve) { }
     }
 
     public class Web : ClientObject
@@ -80,30 +69,15 @@ namespace Microsoft.SharePoint.Client
         public RegionalSettings RegionalSettings { get { return new RegionalSettings(m_ctx); } }
         internal bool IsAdmin { get { return m_bAdmin; } }
 
-        public User EnsureUser(string logonName)
-        {
-            return new User(m_ctx, () => Store.User(logonName));
-        }
+        public User EnsureUser(string logonName) => new User(m_ctx, () => Store.User(logonName));
 
-        public File GetFileByServerRelativeUrl(string serverRelativeUrl)
-        {
-            return new File(m_ctx, serverRelativeUrl);
-        }
+        public File GetFileByServerRelativeUrl(string serverRelativeUrl) => new File(m_ctx, serverRelativeUrl);
 
-        public File GetFileByServerRelativePath(ResourcePath serverRelativePath)
-        {
-            return new File(m_ctx, serverRelativePath.DecodedUrl);
-        }
+        public File GetFileByServerRelativePath(ResourcePath serverRelativePath) => new File(m_ctx, serverRelativePath.DecodedUrl);
 
-        public Folder GetFolderByServerRelativeUrl(string serverRelativeUrl)
-        {
-            return new Folder(m_ctx, serverRelativeUrl);
-        }
+        public Folder GetFolderByServerRelativeUrl(string serverRelativeUrl) => new Folder(m_ctx, serverRelativeUrl);
 
-        public Folder GetFolderByServerRelativePath(ResourcePath serverRelativePath)
-        {
-            return new Folder(m_ctx, serverRelativePath.DecodedUrl);
-        }
+        public Folder GetFolderByServerRelativePath(ResourcePath serverRelativePath) => new Folder(m_ctx, serverRelativePath.DecodedUrl);
 
         /// <summary>Absolute URL on the context's scheme and host for a server-relative path.</summary>
         internal static string Absolute(ClientRuntimeContext ctx, string url)
@@ -118,21 +92,14 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly Web m_parent;
 
-        internal WebCollection(ClientRuntimeContext ctx, Web parent) : base(ctx)
-        {
-            m_parent = parent;
-        }
+        internal WebCollection(ClientRuntimeContext ctx, Web parent) : base(ctx) => m_parent = parent;
 
         internal override IEnumerable<Web> Fetch()
         {
             if (!m_parent.Present())
-            {
                 throw new ServerException(m_parent.Missing);
-            }
             if (m_parent.IsAdmin)
-            {
                 return new Web[0];
-            }
             return Directory.GetDirectories(Store.Disk(m_parent.m_strUrl)).Select(d => Store.Join(m_parent.m_strUrl, Path.GetFileName(d)))
                 .Where(u => Store.IsWeb(u) && !Store.IsSiteCollection(u)).OrderBy(u => u).Select(u => new Web(m_ctx, u, false));
         }
@@ -140,9 +107,7 @@ namespace Microsoft.SharePoint.Client
 
     public class Site : ClientObject
     {
-        internal Site(ClientRuntimeContext ctx) : base(ctx)
-        {
-        }
+        internal Site(ClientRuntimeContext ctx) : base(ctx) { }
 
         internal string Url { get { return Store.Op(() => Store.IsWeb(m_ctx.WebUrl) ? Store.SiteOf(m_ctx.WebUrl) : null); } }
         internal override bool Present() { return Store.IsWeb(m_ctx.WebUrl); }
@@ -163,9 +128,7 @@ namespace Microsoft.SharePoint.Client
 
     public class RegionalSettings : ClientObject
     {
-        internal RegionalSettings(ClientRuntimeContext ctx) : base(ctx)
-        {
-        }
+        internal RegionalSettings(ClientRuntimeContext ctx) : base(ctx) { }
 
         public TimeZone TimeZone { get { return new TimeZone(m_ctx); } }
     }
@@ -173,22 +136,16 @@ namespace Microsoft.SharePoint.Client
     /// <summary>The site's time zone is the time zone of this machine.</summary>
     public class TimeZone : ClientObject
     {
-        internal TimeZone(ClientRuntimeContext ctx) : base(ctx)
-        {
-        }
+        internal TimeZone(ClientRuntimeContext ctx) : base(ctx) { }
 
         public ClientResult<DateTime> LocalTimeToUTC(DateTime date)
         {
-            ClientResult<DateTime> result = new ClientResult<DateTime>();
-            m_ctx.Enqueue(() => result.Value = TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(date, DateTimeKind.Unspecified), TimeZoneInfo.Local));
-            return result;
+            return Queue(() => TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(date, DateTimeKind.Unspecified), TimeZoneInfo.Local));
         }
 
         public ClientResult<DateTime> UTCToLocalTime(DateTime date)
         {
-            ClientResult<DateTime> result = new ClientResult<DateTime>();
-            m_ctx.Enqueue(() => result.Value = DateTime.SpecifyKind(TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(date, DateTimeKind.Utc), TimeZoneInfo.Local), DateTimeKind.Unspecified));
-            return result;
+            return Queue(() => DateTime.SpecifyKind(TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(date, DateTimeKind.Utc), TimeZoneInfo.Local), DateTimeKind.Unspecified));
         }
     }
 
@@ -203,17 +160,12 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly Web m_web;
 
-        internal ListCollection(ClientRuntimeContext ctx, Web web) : base(ctx)
-        {
-            m_web = web;
-        }
+        internal ListCollection(ClientRuntimeContext ctx, Web web) : base(ctx) => m_web = web;
 
         internal override IEnumerable<List> Fetch()
         {
             if (!m_web.Present())
-            {
                 throw new ServerException(m_web.Missing);
-            }
             return m_web.IsAdmin ? new List[0] : Store.Lists(m_web.m_strUrl, Store.Web(m_web.m_strUrl)).Select(l => new List(m_ctx, m_web, l.Id, null)).ToList();
         }
 
@@ -226,9 +178,7 @@ namespace Microsoft.SharePoint.Client
                 string dir = Path.Combine(Store.Disk(m_web.m_strUrl), strFolder);
                 WebData d = Store.Web(m_web.m_strUrl);
                 if (strFolder.Length == 0 || Directory.Exists(dir) || Store.Lists(m_web.m_strUrl, d).Any(l => string.Equals(l.Title, parameters.Title, StringComparison.OrdinalIgnoreCase)))
-                {
                     throw new ServerException("A list, survey, discussion board, or document library with the specified title already exists in this Web site.  Please choose another title.");
-                }
                 Directory.CreateDirectory(dir);
                 ListData l = Store.Lists(m_web.m_strUrl, d).First(x => x.Folder == strFolder);
                 l.Title = parameters.Title;
@@ -239,15 +189,9 @@ namespace Microsoft.SharePoint.Client
             return list;
         }
 
-        public List GetById(Guid id)
-        {
-            return new List(m_ctx, m_web, id, null);
-        }
+        public List GetById(Guid id) => new List(m_ctx, m_web, id, null);
 
-        public List GetByTitle(string title)
-        {
-            return new List(m_ctx, m_web, Guid.Empty, title);
-        }
+        public List GetByTitle(string title) => new List(m_ctx, m_web, Guid.Empty, title);
     }
 
     public class List : ClientObject
@@ -276,9 +220,7 @@ namespace Microsoft.SharePoint.Client
                 return Store.Op(() =>
                 {
                     if (m_web.IsAdmin || !Store.IsWeb(m_web.m_strUrl))
-                    {
                         return null;
-                    }
                     List<ListData> lst = Store.Lists(m_web.m_strUrl, Store.Web(m_web.m_strUrl));
                     return m_id != Guid.Empty ? lst.FirstOrDefault(l => l.Id == m_id) : lst.FirstOrDefault(l => string.Equals(l.Title, m_strTitle, StringComparison.OrdinalIgnoreCase) || string.Equals(l.Folder, m_strTitle, StringComparison.OrdinalIgnoreCase));
                 });
@@ -314,17 +256,9 @@ namespace Microsoft.SharePoint.Client
         public FieldCollection Fields { get { return m_fields ?? (m_fields = new FieldCollection(m_ctx, this)); } }
         public ContentTypeCollection ContentTypes { get { return m_cts ?? (m_cts = new ContentTypeCollection(m_ctx, this)); } }
 
-        public ListItemCollection GetItems(CamlQuery query)
-        {
-            return new ListItemCollection(m_ctx, this, query);
-        }
+        public ListItemCollection GetItems(CamlQuery query) => new ListItemCollection(m_ctx, this, query);
 
-        public ClientResult<Guid> Recycle()
-        {
-            ClientResult<Guid> result = new ClientResult<Guid>();
-            m_ctx.Enqueue(() => result.Value = Store.Op(() => Store.Recycle(RootUrl, RecycleBinItemType.List, m_ctx.UserId)));
-            return result;
-        }
+        public ClientResult<Guid> Recycle() => Queue(() => Store.Op(() => Store.Recycle(RootUrl, RecycleBinItemType.List, m_ctx.UserId)));
 
         public void Update()
         {
@@ -333,9 +267,7 @@ namespace Microsoft.SharePoint.Client
             {
                 ListData d = Data;
                 if (d == null)
-                {
                     throw new ServerException(Missing);
-                }
                 foreach (KeyValuePair<string, object> kv in dic)
                 {
                     switch (kv.Key)
