@@ -129,6 +129,8 @@ namespace Microsoft.SharePoint.Client
             }
         }
 
+        public Folder Folder { get { return new Folder(m_ctx, Url) { m_bLoaded = m_bLoaded }; } }
+
         private T With<T>(Func<ItemData, T> f, T dflt)
         {
             return Store.Op(() =>

@@ -163,7 +163,7 @@ namespace Microsoft.SharePoint.Client
                 if (nc != null && !string.IsNullOrEmpty(nc.UserName) && !string.IsNullOrEmpty(nc.Password))
                     strUser = nc.UserName;
             }
-            if (strUser == null && request != null && request.CookieContainer != null && request.CookieContainer.GetCookies(request.RequestUri).Count > 0)
+            if (strUser == null && request != null && request.CookieContainer != null && request.CookieContainer.Count > 0)
                 strUser = Environment.UserName;
             if (strUser == null)
                 throw new WebException("The remote server returned an error: (401) Unauthorized.", WebExceptionStatus.ProtocolError);
@@ -319,6 +319,11 @@ namespace Microsoft.SharePoint.Client
     public static class ClientObjectQueryableExtension
     {
         public static IQueryable<T> Include<T>(this IQueryable<T> clientObjects, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
+        {
+            return clientObjects;
+        }
+
+        public static IQueryable<T> IncludeWithDefaultProperties<T>(this IQueryable<T> clientObjects, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
         {
             return clientObjects;
         }
