@@ -155,6 +155,8 @@ namespace Microsoft.SharePoint.Client
         internal string m_strUrl;
         private ListItem m_item;
         private FileVersionCollection m_versions;
+        private User m_author;
+        private User m_checkedOutBy;
 
         internal File(ClientRuntimeContext ctx, string url) : base(ctx) => m_strUrl = Store.Norm(url, false);
 
@@ -188,8 +190,8 @@ namespace Microsoft.SharePoint.Client
         public string ServerRelativeUrl { get { return m_strUrl; } }
         public long Length { get { return With((l, it) => new FileInfo(l.Disk).Length, 0L); } }
         public DateTime TimeLastModified { get { return With((l, it) => System.IO.File.GetLastWriteTimeUtc(l.Disk), DateTime.MinValue); } }
-        public User Author { get { return new User(m_ctx, () => With((l, it) => Store.User(it.Author), null)); } }
-        public User CheckedOutByUser { get { return new User(m_ctx, () => With((l, it) => it.CheckedOutBy == 0 ? null : Store.User(it.CheckedOutBy), null)); } }
+        public User Author { get { return m_author ?? (m_author = new User(m_ctx, () => With((l, it) => Store.User(it.Author), null))); } }
+        public User CheckedOutByUser { get { return m_checkedOutBy ?? (m_checkedOutBy = new User(m_ctx, () => With((l, it) => it.CheckedOutBy == 0 ? null : Store.User(it.CheckedOutBy), null))); } }
         public string CheckInComment { get { return With((l, it) => it.Comment ?? "", ""); } }
         public CheckOutType CheckOutType { get { return With((l, it) => it.CheckedOutBy != 0 ? CheckOutType.Online : CheckOutType.None, CheckOutType.None); } }
         public FileLevel Level { get { return With((l, it) => it.CheckedOutBy != 0 ? FileLevel.Checkout : it.Minor == 0 ? FileLevel.Published : FileLevel.Draft, FileLevel.Published); } }
@@ -288,6 +290,7 @@ namespace Microsoft.SharePoint.Client
     {
         private readonly VersionData m_v;
         private readonly string m_strUrl;
+        private User m_createdBy;
 
         internal FileVersion(ClientRuntimeContext ctx, VersionData v, string url) : base(ctx)
         {
@@ -299,7 +302,7 @@ namespace Microsoft.SharePoint.Client
         public string VersionLabel { get { return m_v.Label; } }
         public string Url { get { return m_strUrl; } }
         public DateTime Created { get { return m_v.Created; } }
-        public User CreatedBy { get { return new User(m_ctx, () => Store.User(m_v.By)); } }
+        public User CreatedBy { get { return m_createdBy ?? (m_createdBy = new User(m_ctx, () => Store.User(m_v.By))); } }
         public string CheckInComment { get { return m_v.Comment ?? ""; } }
         public bool IsCurrentVersion { get { return false; } }
         public int Length { get { return (int)m_v.Size; } }

@@ -180,12 +180,13 @@ namespace Microsoft.SharePoint.Client
     public class ClientContext : ClientRuntimeContext
     {
         private Web m_web;
+        private Site m_site;
 
         public ClientContext(string webFullUrl) : base(webFullUrl) { }
 
         public Web Web { get { return m_web ?? (m_web = new Web(this, WebUrl, IsAdmin)); } }
 
-        public Site Site { get { return new Site(this); } }
+        public Site Site { get { return m_site ?? (m_site = new Site(this)); } }
     }
 
     public class ClientObject

@@ -39,6 +39,7 @@ namespace Microsoft.SharePoint.Client
         internal readonly string m_strUrl;
         private readonly bool m_bAdmin;
         private WebCollection m_webs;
+        private User m_currentUser;
 
         internal Web(ClientRuntimeContext ctx, string url, bool bAdmin) : base(ctx)
         {
@@ -65,7 +66,7 @@ namespace Microsoft.SharePoint.Client
 
         public ListCollection Lists { get { return new ListCollection(m_ctx, this); } }
         public WebCollection Webs { get { return m_webs ?? (m_webs = new WebCollection(m_ctx, this)); } }
-        public User CurrentUser { get { return new User(m_ctx, () => Store.User(m_ctx.m_strUser)); } }
+        public User CurrentUser { get { return m_currentUser ?? (m_currentUser = new User(m_ctx, () => Store.User(m_ctx.m_strUser))); } }
         public RegionalSettings RegionalSettings { get { return new RegionalSettings(m_ctx); } }
         internal bool IsAdmin { get { return m_bAdmin; } }
 
@@ -107,13 +108,15 @@ namespace Microsoft.SharePoint.Client
 
     public class Site : ClientObject
     {
+        private User m_owner;
+
         internal Site(ClientRuntimeContext ctx) : base(ctx) { }
 
         internal string Url { get { return Store.Op(() => Store.IsWeb(m_ctx.WebUrl) ? Store.SiteOf(m_ctx.WebUrl) : null); } }
         internal override bool Present() { return Store.IsWeb(m_ctx.WebUrl); }
         internal override string Missing { get { return "The site does not exist."; } }
         public UsageInfo Usage { get { return new UsageInfo { Storage = Store.Op(() => Url == null ? 0 : Store.Size(Store.Disk(Url), true)) }; } }
-        public User Owner { get { return new User(m_ctx, () => Url == null ? null : Store.User(Store.Web(Url).Owner)); } }
+        public User Owner { get { return m_owner ?? (m_owner = new User(m_ctx, () => Url == null ? null : Store.User(Store.Web(Url).Owner))); } }
 
         public RecycleBinItemCollection GetRecycleBinItems(string pagingInfo, int rowLimit, bool isAscending, RecycleBinOrderBy orderBy, RecycleBinItemState itemState)
         {
