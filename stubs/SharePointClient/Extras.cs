@@ -10,9 +10,9 @@ using Microsoft.SharePoint.Client.Taxonomy;
 
 namespace Microsoft.SharePoint.Client
 {
-    public enum RecycleBinItemType { None = 0, File = 1, FileVersion = 2, ListItem = 3, List = 4, Folder = 5, FolderWithLists = 6, Web = 10 }
+    public enum RecycleBinItemType { None = 0, File = 1, List = 4, Folder = 5, FolderWithLists = 6, Web = 10 }
     public enum RecycleBinItemState { None = 0, FirstStageRecycleBin = 1, SecondStageRecycleBin = 2 }
-    public enum RecycleBinOrderBy { DefaultOrderBy = 0, Title = 1, ItemState = 2, Size = 3, DeletedDate = 4 }
+    public enum RecycleBinOrderBy { DefaultOrderBy = 0 }
     public enum SharingLinkKind { Uninitialized = 0, Direct = 1, OrganizationView = 2, OrganizationEdit = 3, AnonymousView = 4, AnonymousEdit = 5 }
 
     public class RecycleBinItem : ClientObject

@@ -13,10 +13,7 @@ namespace Microsoft.SharePoint.Client
     public enum FileLevel { Published = 1, Draft = 2, Checkout = 255 }
     [Flags] public enum MoveOperations { None = 0, Overwrite = 1 }
 
-    public class StorageMetrics : ClientObject
-    {
-        public long TotalSize { get; internal set; }
-    }
+    public class StorageMetrics : ClientObject { public long TotalSize { get; internal set; } }
 
     public class Folder : ClientObject
     {
@@ -110,15 +107,9 @@ namespace Microsoft.SharePoint.Client
         public string Url { get; set; }
     }
 
-    public class FileCollectionAddParameters
-    {
-        public bool Overwrite { get; set; }
-    }
+    public class FileCollectionAddParameters { public bool Overwrite { get; set; } }
 
-    public class FileInformation
-    {
-        public Stream Stream { get; internal set; }
-    }
+    public class FileInformation { public Stream Stream { get; internal set; } }
 
     public class FileCollection : ClientObjectCollection<File>
     {

@@ -14,10 +14,7 @@ namespace Microsoft.SharePoint.Client
     public enum FieldType { Invalid = 0, Integer = 1, Text = 2, Note = 3, DateTime = 4, Counter = 5, Choice = 6, Lookup = 7, Boolean = 8, Number = 9, Computed = 12, File = 18, User = 20 }
     public enum DateTimeFieldFormatType { DateOnly = 0, DateTime = 1 }
 
-    public class ListItemCollectionPosition
-    {
-        public string PagingInfo { get; set; }
-    }
+    public class ListItemCollectionPosition { public string PagingInfo { get; set; } }
 
     public class CamlQuery
     {
@@ -34,9 +31,7 @@ namespace Microsoft.SharePoint.Client
         public string LookupValue { get; internal set; }
     }
 
-    public class FieldUserValue : FieldLookupValue
-    {
-    }
+    public class FieldUserValue : FieldLookupValue { }
 
     public class BasePermissions
     {
@@ -45,7 +40,7 @@ namespace Microsoft.SharePoint.Client
         public bool Has(PermissionKind perm) => m_set.Contains(PermissionKind.FullMask) || m_set.Contains(perm);
     }
 
-    public enum PermissionKind { EmptyMask = 0, ViewListItems = 1, AddListItems = 2, EditListItems = 3, DeleteListItems = 4, ManagePermissions = 25, FullMask = 65 }
+    public enum PermissionKind { ViewListItems = 1, EditListItems = 3, ManagePermissions = 25, FullMask = 65 }
 
     public class ListItem : ClientObject
     {
@@ -540,10 +535,7 @@ namespace Microsoft.SharePoint.Client
         public Field GetByTitle(string title) => new Field(m_ctx, m_list, title);
     }
 
-    public class ContentTypeId
-    {
-        public string StringValue { get; internal set; }
-    }
+    public class ContentTypeId { public string StringValue { get; internal set; } }
 
     public class ContentType : ClientObject
     {

@@ -11,27 +11,15 @@ using System.Text;
 
 namespace Microsoft.SharePoint.Client
 {
-    public enum ClientAuthenticationMode { Default = 0, FormsAuthentication = 1, Anonymous = 2 }
+    public enum ClientAuthenticationMode { Default = 0, FormsAuthentication = 1 }
 
-    public class ServerException : Exception
-    {
-        internal ServerException(string message) : base(message) { }
-    }
+    public class ServerException : Exception { internal ServerException(string message) : base(message) { } }
 
-    public class ClientRequest
-    {
-        internal ClientRequest() { }
-    }
+    public class ClientRequest { internal ClientRequest() { } }
 
-    public class ClientRequestWrapper
-    {
-        public ClientRequest Value { get; internal set; }
-    }
+    public class ClientRequestWrapper { public ClientRequest Value { get; internal set; } }
 
-    public class ClientResult<T>
-    {
-        public T Value { get; internal set; }
-    }
+    public class ClientResult<T> { public T Value { get; internal set; } }
 
     public class FormsAuthenticationLoginInfo
     {
@@ -59,15 +47,9 @@ namespace Microsoft.SharePoint.Client
         public NetworkCredential GetCredential(Uri uri, string authType) => new NetworkCredential(UserName, m_password);
     }
 
-    public class WebRequestExecutor
-    {
-        public HttpWebRequest WebRequest { get; internal set; }
-    }
+    public class WebRequestExecutor { public HttpWebRequest WebRequest { get; internal set; } }
 
-    public class WebRequestEventArgs : EventArgs
-    {
-        public WebRequestExecutor WebRequestExecutor { get; internal set; }
-    }
+    public class WebRequestEventArgs : EventArgs { public WebRequestExecutor WebRequestExecutor { get; internal set; } }
 
     public class ClientRuntimeContext : IDisposable
     {

@@ -124,10 +124,7 @@ namespace Microsoft.SharePoint.Client
         }
     }
 
-    public class UsageInfo
-    {
-        public long Storage { get; internal set; }
-    }
+    public class UsageInfo { public long Storage { get; internal set; } }
 
     public class RegionalSettings : ClientObject
     {
