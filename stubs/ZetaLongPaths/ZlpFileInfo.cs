@@ -11,7 +11,7 @@ namespace ZetaLongPaths
 
         public ZlpFileInfo(string filePath)
         {
-            m_strFullName = Path.GetFullPath(filePath);
+            m_strFullName = string.IsNullOrEmpty(filePath) ? filePath : Path.GetFullPath(filePath);
         }
 
         public string FullName => m_strFullName;

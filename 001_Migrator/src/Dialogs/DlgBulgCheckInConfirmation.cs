@@ -41,7 +41,7 @@ namespace Migrator.Dialogs
 
         public bool MyShow(Object parent)
         {
-            this.BeginInvoke(new Views.ActionLogView.ObjectPameterDelegate(MyShow), parent);
+            this.BeginInvoke(new Views.ActionLogView.ObjectPameterDelegate(o => MyShow(o)), parent);
             return false;
         }
 

@@ -126,11 +126,12 @@ namespace Migrator.Commands.Reports
 
 		/// <summary>
 		/// "/" becomes the server URL itself, and "/sites/hr" becomes the server URL followed by
-		/// "/sites/hr". A one-character URL other than "/" is left as it is.
+		/// "/sites/hr". A one-character URL other than "/", and a full URL (the root site's), are left
+		/// as they are.
 		/// </summary>
 		private static void SetAbsoluteSiteUrl(StorageUsageSite item, string spServerUrl)
 		{
-			if (item == null || string.IsNullOrEmpty(item.Url))
+			if (item == null || string.IsNullOrEmpty(item.Url) || item.Url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
 				return;
 
 			if (item.Url.Equals("/"))
