@@ -1,0 +1,100 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Migrator.DataBase;
+using Xunit;
+
+namespace Migrator.Tests
+{
+    /// <summary>
+    /// One thread with a message loop owns every window of the tests, as the program's main thread
+    /// does; tests hand their steps to it.
+    /// </summary>
+    internal static class Ui
+    {
+        private static readonly Control s_pump;
+
+        static Ui()
+        {
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Control pump = null;
+            Thread thread = new Thread(() =>
+            {
+                pump = new Control();
+                pump.CreateControl();
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            s_pump = pump;
+        }
+
+        public static void Run(Action step)
+        {
+            Run<object>(() => { step(); return null; });
+        }
+
+        public static T Run<T>(Func<T> step)
+        {
+            T result = default(T);
+            Exception error = null;
+            s_pump.Invoke((MethodInvoker)delegate
+            {
+                try
+                {
+                    result = step();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+            });
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+            return result;
+        }
+
+        /// <summary>Lets the loop handle what the last step posted (BeginInvoke from workers).</summary>
+        public static void Settle()
+        {
+            Thread.Sleep(200);
+            Run(Application.DoEvents);
+        }
+    }
+
+    /// <summary>
+    /// The program as Program.Main starts it, once for all tests: the licence check first (the trial
+    /// dialog is answered with Continue), then the main window, which opens the last connection: a
+    /// local folder and a stand-in site made for the tests.
+    /// </summary>
+    internal static class App
+    {
+        public static readonly string LocalFolder = Places.NewFolder();
+        public static readonly string SiteUrl = Places.NewSite("Documents", "Archive");
+        private static MainFrame s_frame;
+
+        public static MainFrame Frame
+        {
+            get
+            {
+                if (s_frame == null)
+                    Ui.Run(Start);
+                return s_frame;
+            }
+        }
+
+        private static void Start()
+        {
+            Project project = Places.Connection(LocalFolder, SiteUrl);
+            Assert.True(project.Store());
+            Program.mFrame = new MainFrame();
+            using (new Dialogs(form => { Dialogs.Click(form, "Continue"); return DialogResult.None; }))
+                Assert.True(Program.mFrame.CheckProbStart(false));
+            Program.mFrame.Show();
+            s_frame = Program.mFrame;
+        }
+    }
+}
