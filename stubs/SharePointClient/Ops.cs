@@ -229,6 +229,7 @@ namespace Microsoft.SharePoint.Client
             string blob = Blob(l, it, Version(it, label).Num.ToString());
             BeforeChange(l, it, user);
             System.IO.File.Copy(blob, l.Disk, true);
+            System.IO.File.SetLastWriteTimeUtc(l.Disk, DateTime.UtcNow);
             Save(l.WebUrl, l.Web);
         }
 
