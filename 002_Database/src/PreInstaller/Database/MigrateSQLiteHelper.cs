@@ -16,7 +16,8 @@ namespace PreInstaller.Database
         {
             try
             { 
-                m_DbPath = DbMigrationHandler.GetDBPath();
+                // SQLite gets the path as it is, so the separators must be the system's own.
+                m_DbPath = DbMigrationHandler.GetDBPath().Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 //NOTE: Needs to be called once before calling SqliteConnection methods
                 Batteries.Init();
                 // Errors are swallowed, so a failed open leaves m_DbConnection null and
