@@ -183,6 +183,11 @@ namespace Migrator.DataBase
                 {
                     conn.Execute("DELETE FROM Projects WHERE ID = @ID;", new { ID = m_iID });
                 }
+                // A deleted last project hands that place back to the open one.
+                if (DBSettings.GetValue("LastProjectID") == m_iID.ToString() && ProjectManager.CurrentProject != null)
+                {
+                    DBSettings.SetValue("LastProjectID", ProjectManager.CurrentProject.ID.ToString());
+                }
                 return true;
             }
             catch (Exception ex)
