@@ -347,6 +347,9 @@ namespace Migrator.Views
                 new SPFakeChildNode(folderNode);
             }
 
+            // Collapsed again with the placeholder in it: Mono keeps a node that was expanded while
+            // empty as expanded, and Expand would then not load the children.
+            folderNode.Collapse();
             folderNode.Expand();
         }
 
