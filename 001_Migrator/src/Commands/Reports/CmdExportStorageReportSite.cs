@@ -152,8 +152,9 @@ namespace Migrator.Commands.Reports
 			if (spNode == null || !spNode.IsSPSite)
 				return false;
 
-			// A parent of "/" alone does not make a subsite.
-			if (!string.IsNullOrEmpty(spNode.ParentSite) && spNode.ParentSite.Length > 1)
+			// A parent of "/" alone does not make a subsite. The root carries its own URL as parent
+			// site, so it is judged by RootSiteIsSubsite below.
+			if (!spNode.IsRoot && !string.IsNullOrEmpty(spNode.ParentSite) && spNode.ParentSite.Length > 1)
 				return true;
 
 			if (spNode.IsRoot && SharePointConnector.RootSiteIsSubsite)
