@@ -166,7 +166,7 @@ namespace Migrator.Commands
                         // For example, parent "C:\Data" and new name "Reports" give
                         // "C:\Data\Reports". The match below is an exact, case-sensitive string
                         // comparison.
-                        string strFolderPath = nodeParentDir.DirInfo.FullName + "\\" + newDirDlg.NewFolder;
+                        string strFolderPath = ZlpPathHelper.Combine(nodeParentDir.DirInfo.FullName, newDirDlg.NewFolder);
 
                         // The refresh must run before the search, because until then the child
                         // nodes still carry the old path.
