@@ -324,8 +324,8 @@ namespace Migrator.Views
 
 
         /// <summary>
-        /// Collapses and empties the node, adds a placeholder child that matches the tree kind,
-        /// then expands it again. A node in any other tree type gets no placeholder and stays
+        /// Empties the node, adds a placeholder child that matches the tree kind, then collapses
+        /// and expands it again. A node in any other tree type gets no placeholder and stays
         /// empty. A null node is ignored.
         /// </summary>
         public virtual void RefreshNode(TreeNode folderNode)
@@ -333,7 +333,6 @@ namespace Migrator.Views
             if (folderNode == null)
                 return;
 
-            folderNode.Collapse();
             folderNode.Nodes.Clear();
 
             if (folderNode.TreeView is FileSystemTreeView)
@@ -347,6 +346,9 @@ namespace Migrator.Views
                 new SPFakeChildNode(folderNode);
             }
 
+            // Collapsed once it has a child: a node that had none may still count as expanded
+            // (Mono), and Expand would then not load it again.
+            folderNode.Collapse();
             folderNode.Expand();
         }
 
