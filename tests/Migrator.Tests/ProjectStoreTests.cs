@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Migrator.DataBase;
 using Migrator.Dialogs;
 using Migrator.Views;
+using log4net.Repository.Hierarchy;
 using Xunit;
 
 namespace Migrator.Tests
@@ -38,6 +40,11 @@ namespace Migrator.Tests
         private static List<string> Titles(Form dlg)
         {
             return ProjectList(dlg).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList();
+        }
+
+        private static void Start(MainFrame frame, string step, params object[] args)
+        {
+            typeof(MainFrame).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frame, args);
         }
 
         private static void Select(Form dlg, string title)
@@ -163,10 +170,10 @@ namespace Migrator.Tests
         public void RestartOpensTheLastConnectionWithTheChosenLoggingLevel()
         {
             MainFrame frame = App.Frame;
-            string open = Ui.Run(() => frame.CurrentProject.Title);
+            string title = Ui.Run(() => frame.CurrentProject.Title);
             using (new Dialogs(form =>
             {
-                Select(form, open);
+                Select(form, title);
                 Dialogs.Click(form, "Open");
                 return DialogResult.None;
             }))
@@ -175,25 +182,20 @@ namespace Migrator.Tests
                 Ui.Run(() => Menus.Click(frame.MainMenuStrip, "Info Level"));
             Assert.Equal("info", new DBSettings().GetLoggingLevel());
 
+            // What a new start does, on the one main window of the test run: the constructor resets
+            // the logging level from the store, and Load opens the last connection.
             Ui.Run(() =>
             {
-                MainFrame restarted = new MainFrame();
-                try
-                {
-                    restarted.Show();
-                    Assert.Equal(frame.CurrentProject.ID, restarted.CurrentProject.ID);
-                    Assert.True(((ToolStripMenuItem)Menus.Find(restarted.MainMenuStrip.Items, "Info Level")).Checked);
-                    Assert.Equal(log4net.Core.Level.Info, ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root.Level);
-                }
-                finally
-                {
-                    using (new Dialogs(DialogResult.Yes))
-                        restarted.Close();
-                    restarted.Dispose();
-                    // The panes keep their window in statics: give them back to the test program's window.
-                    MigratorTreeView.ViewsLoader = frame.MainViewLoader;
-                    frame.LeftListView.MainFrame = frame;
-                }
+                Hierarchy log = (Hierarchy)log4net.LogManager.GetRepository();
+                log.Root.Level = log4net.Core.Level.Error;
+                ToolStripMenuItem info = (ToolStripMenuItem)Menus.Find(frame.MainMenuStrip.Items, "Info Level");
+                info.Checked = false;
+                int open = frame.CurrentProject.ID;
+                Start(frame, "ResetLoggingLevel");
+                Start(frame, "MainFrame_Load", frame, EventArgs.Empty);
+                Assert.Equal(open, frame.CurrentProject.ID);
+                Assert.True(info.Checked);
+                Assert.Equal(log4net.Core.Level.Info, log.Root.Level);
             });
             using (new Dialogs(DialogResult.OK))
                 Ui.Run(() => Menus.Click(frame.MainMenuStrip, "Error Level"));
