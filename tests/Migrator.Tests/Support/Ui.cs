@@ -95,6 +95,13 @@ namespace Migrator.Tests
                 Assert.True(Program.mFrame.CheckProbStart(false));
             Program.mFrame.Show();
             s_frame = Program.mFrame;
+            // At the end of the run the window closes as a user closes it: with a connection open
+            // it asks first, and the answer is Yes.
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Ui.Run(() =>
+            {
+                using (new Dialogs(DialogResult.Yes))
+                    s_frame.Close();
+            });
         }
     }
 }
