@@ -68,7 +68,8 @@ namespace Migrator.Tests
     /// <summary>
     /// The program as Program.Main starts it, once for all tests: the licence check first (the trial
     /// dialog is answered with Continue), then the main window, which opens the last connection: a
-    /// local folder and a stand-in site made for the tests.
+    /// local folder and a stand-in site made for the tests. One start is one session of the trial,
+    /// whose 50 counted items a session are shared by all tests: keep transfers small.
     /// </summary>
     internal static class App
     {
