@@ -233,15 +233,12 @@ namespace Migrator.Connectors
             }, null);
         }
 
+        /// <summary>
+        /// Counts and pushes the documents as GetSPDocumentsToUpdateCountRecursive does.
+        /// </summary>
         public int GetSPDocumentsToExportCountRecursive(ref IProgressCallback callback)
         {
-            IProgressCallback cb = callback;
-            return CountRecursive(cb, false, doc =>
-            {
-                cb.IncreaseCountedDocsToUpdate(1);
-                InternalClipboard.PushBack(doc);
-                return 1;
-            }, null);
+            return GetSPDocumentsToUpdateCountRecursive(ref callback);
         }
 
         /// <summary>
