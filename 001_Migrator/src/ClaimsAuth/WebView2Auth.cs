@@ -162,7 +162,9 @@ namespace Migrator.ClaimsAuth
                 string strTargetSiteURL = fldTargetSiteUrl;
                 strTargetSiteURL = strTargetSiteURL.ToLower();
                 var nComDotPosition = strTargetSiteURL.IndexOf(".com");
-                m_strTargetSiteRoot = strTargetSiteURL.Substring(0, nComDotPosition + 4);
+                m_strTargetSiteRoot = nComDotPosition < 0
+                    ? new Uri(strTargetSiteURL).GetLeftPart(UriPartial.Authority)
+                    : strTargetSiteURL.Substring(0, nComDotPosition + 4);
             }
             catch (Exception)
             {
