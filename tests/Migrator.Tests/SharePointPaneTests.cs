@@ -369,6 +369,23 @@ namespace Migrator.Tests
             Assert.Equal(bMoved ? "content of doc.txt" : "already there", File.ReadAllText(Path.Combine(target, "doc.txt")));
         }
 
+        [Fact]
+        public void CutFolderMovesIntoAFolderWhoseNameBeginsWithItsName()
+        {
+            string source = SpFolder("H", "doc.txt");
+            string target = MakeFolder(source + "B", new string[0]);
+            OpenConnection(OnlineConnection());
+            MigratorListView list = OpenSp("Documents");
+            using (new Dialogs(form => DialogResult.None))
+                Ui.Run(() =>
+                {
+                    Menus.Click(RightClick(list, Path.GetFileName(source)), "Cut  Move");
+                    OpenSp("Documents", Path.GetFileName(target));
+                    Menus.Click(TreeMenu(m_frame.RightTreeView), "Paste");
+                });
+            Assert.True(File.Exists(Path.Combine(target, Path.GetFileName(source), "doc.txt")));
+        }
+
         /// <summary>A folder of this test in the Documents library with the given files; returns its path on disk.</summary>
         private string SpFolder(string strPrefix, params string[] files)
         {

@@ -168,7 +168,7 @@ namespace Migrator.Commands
                 return false;
             }
 
-            // True if the target equals any source path or starts with it. For example, source
+            // True if the target equals any source path or starts with it followed by "/". For example, source
             // "/Docs/A" and target "/Docs/A/B" give true, so a folder cannot be moved into itself
             // or its own subtree.
             List<object> srcNodes = InternalClipboard.GetList2Move();
@@ -183,7 +183,7 @@ namespace Migrator.Commands
                     if (o is SharePointNode)
                     {
                         var spNode = o as SharePointNode;
-                        if (spNode.FullPath == targetNode.FullPath || targetNode.FullPath.StartsWith(spNode.FullPath))
+                        if (spNode.FullPath == targetNode.FullPath || targetNode.FullPath.StartsWith(spNode.FullPath.TrimEnd('/') + "/"))
                         {
                             return true;
                         }
