@@ -150,7 +150,8 @@ namespace Migrator.Commands
                 // After a successful move, the parent node is refreshed and the renamed child is
                 // selected, so the tree shows the new name. NewFolder is treated as a name
                 // relative to the parent here.
-                if (FSHelper.MoveFolder(dirNode.DirInfo.FullName, newDirDlg.NewFolder))
+                bOk = FSHelper.MoveFolder(dirNode.DirInfo.FullName, newDirDlg.NewFolder);
+                if (bOk)
                 {
                     FileSystemTreeView treeView = null;
                     DirectoryNode nodeParentDir = null;
