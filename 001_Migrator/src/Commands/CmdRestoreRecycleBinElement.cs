@@ -35,8 +35,8 @@ namespace Migrator.Commands
         /// <returns>Operation result: success or failure</returns>
         public bool Restore(SharePointRecycleBinItem selectedElement)
         {
-            // Returns false only for null or an exception at the top level. Child failures, and a
-            // false from RestoreRecBinItem, still give true.
+            // Returns false for null, an exception at the top level, or a false from RestoreRecBinItem
+            // for a leaf. Child failures of a container still give true.
             if (selectedElement == null) { return false; }
             return RestoreRecursively(selectedElement);
         }
@@ -60,8 +60,13 @@ namespace Migrator.Commands
                     if (spConnector.RestoreRecBinItem(selectedElement.RecBinItem))
                     {
                         // A success is logged only when the connector returns true. A false return
-                        // is neither logged nor reported.
+                        // is logged as a failure and reported to the caller.
                         WriteActionLog(true, "Restore", selectedElement.RecBinItem.ItemType, selectedElement.RecBinItem.DirName + "/" + selectedElement.RecBinItem.Title, "SP", "");
+                    }
+                    else
+                    {
+                        WriteActionLog(false, "Restore", selectedElement.RecBinItem.ItemType, selectedElement.RecBinItem.DirName + "/" + selectedElement.RecBinItem.Title, "SP", "Restore failed");
+                        return false;
                     }
                 }
                 else
