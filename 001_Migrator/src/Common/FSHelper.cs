@@ -254,7 +254,7 @@ namespace Migrator.Common
             string strExtendedTempFileName = "";
             try
             {
-                strExtendedTempFileName = strTemporaryTargetPath + ZlpPathHelper.GetTempFilePath();
+                strExtendedTempFileName = strTemporaryTargetPath + ZlpPathHelper.GetFileNameFromFilePath(ZlpPathHelper.GetTempFilePath());
                 if (ZlpIOHelper.DirectoryExists(strExtendedTempFileName))
                 {
                     // The delete is non-recursive, so an existing non-empty folder makes it throw.
