@@ -85,8 +85,8 @@ namespace Migrator.Common
         }
 
         /// <summary>
-        /// Saves strHttp to a new file and returns its path. It returns "" when the size is unknown
-        /// (size &lt;= 0) and the probe request fails. The path is joined by plain concatenation,
+        /// Saves strHttp to a new file and returns its path. It returns "" when the probe request
+        /// fails (size unknown or above 25 MB). The path is joined by plain concatenation,
         /// so strTargetLocation must end with a directory separator.
         /// </summary>
         public string GetFilePerHttp(string strHttp, string strTargetLocation, long size)
@@ -138,6 +138,10 @@ namespace Migrator.Common
                 {
                     lbDownload = true;
                     stream = checkFileSize(strEncUrl);
+                    if (stream == null || m_HttpWebResponse == null)
+                    {
+                        return "";
+                    }
                 }
             }
             else
