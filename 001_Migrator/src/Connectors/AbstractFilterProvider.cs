@@ -136,11 +136,13 @@ namespace Migrator.Connectors
 
             double lConditionVal = -1;
             double lSOLRIFENVal = -1;
+            bool bNumbersParsed = false;
 
             try
             {
                 lSOLRIFENVal  = Convert.ToDouble(strSOLRIFENValue);
                 lConditionVal = Convert.ToDouble(strConditionValue);
+                bNumbersParsed = true;
             }
             catch(Exception ex)
             {
@@ -175,7 +177,7 @@ namespace Migrator.Connectors
                         }
                         else if (IsDigit(fAttribute))
                         {
-                            if(lSOLRIFENVal == lConditionVal)
+                            if(bNumbersParsed && lSOLRIFENVal == lConditionVal)
                             {
                                 bRet = true;
                             }
@@ -228,7 +230,7 @@ namespace Migrator.Connectors
                         }
                         else if (IsDigit(fAttribute))
                         {
-                            if (lSOLRIFENVal != lConditionVal)
+                            if (bNumbersParsed && lSOLRIFENVal != lConditionVal)
                             {
                                 bRet = true;
                             }
@@ -259,7 +261,7 @@ namespace Migrator.Connectors
                     {
                         if (IsDigit(fAttribute))
                         {
-                            if (lSOLRIFENVal > lConditionVal)
+                            if (bNumbersParsed && lSOLRIFENVal > lConditionVal)
                             {
                                 bRet = true;
                             }
@@ -289,7 +291,7 @@ namespace Migrator.Connectors
                     {
                             if (IsDigit(fAttribute))
                             {
-                                if (lSOLRIFENVal < lConditionVal)
+                                if (bNumbersParsed && lSOLRIFENVal < lConditionVal)
                                 {
                                     bRet = true;
                                 }
