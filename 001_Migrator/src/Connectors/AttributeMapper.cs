@@ -15,10 +15,12 @@ namespace Migrator.Connectors
         protected bool m_bCustomFilter;
         /// <summary>
         /// Shared by all instances and cleared by every constructor and by ResetCustomFieldFlag.
-        /// While it is set, calls return this instance's m_bCustomFilter without reading the
+        /// While it is set, calls return the result of the last scan without reading the
         /// project.
         /// </summary>
         private static bool m_bCustomFilterInitialized = false;
+
+        private static bool m_bCustomFilterShared = false;
 
         public AttributeMapper()
         {
@@ -43,6 +45,7 @@ namespace Migrator.Connectors
         {
             if (m_bCustomFilterInitialized)
             {
+                m_bCustomFilter = m_bCustomFilterShared;
                 return m_bCustomFilter;
             }
 
@@ -50,6 +53,8 @@ namespace Migrator.Connectors
             // Set before the scan, so a project without filters is also cached and is not read
             // again until the flag is cleared.
             m_bCustomFilterInitialized = true; // to avoid analysis for each item if it is not desired
+            m_bCustomFilter = false;
+            m_bCustomFilterShared = false;
 
             if (lFiltering == null || lFiltering.Count == 0)
             {
@@ -61,6 +66,7 @@ namespace Migrator.Connectors
                 if (!String.IsNullOrEmpty(filter.CustomFieldName))
                 {
                     m_bCustomFilter = true;
+                    m_bCustomFilterShared = true;
                     return true;
                 }
             }
