@@ -712,6 +712,8 @@ namespace Migrator.Connectors
                 }
                 break;
             }
+            if (retry)
+                returnValue = false;
             return returnValue;
         }
 
