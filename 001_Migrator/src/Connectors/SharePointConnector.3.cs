@@ -826,6 +826,10 @@ namespace Migrator.Connectors
                                 SetOriginaldates(file, strFilePath, fileName, strComment, chkinType, spFolderNode, ctx);
                                 ctx.ExecuteQuery();
                             }
+                            else
+                            {
+                                throw new Exception("The large file upload did not complete.");
+                            }
                         }
                         catch (Exception ex)
                         {
