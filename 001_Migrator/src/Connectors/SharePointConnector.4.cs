@@ -31,6 +31,7 @@ namespace Migrator.Connectors
             Microsoft.SharePoint.Client.File uploadedFile = null;
             ClientRequestWrapper req = null;
             bool bNeedRetry = false;
+            bool bLoaded = false;
             int nSecondTowait = 60;
             int nRetryCount = 0;
             int maxRetryCount = 3;
@@ -69,6 +70,7 @@ namespace Migrator.Connectors
                             // checks the file out and writes fields on the item.
                             localCTX.Load(uploadedFile.ListItemAllFields);
                             localCTX.ExecuteQuery();
+                            bLoaded = true;
 
                             SetOriginaldates(uploadedFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
 
@@ -86,6 +88,12 @@ namespace Migrator.Connectors
                         if (req != null && req.Value != null)
                         {
                             localCTX.RetryQuery(req.Value);
+                            if (!bLoaded && uploadedFile != null)
+                            {
+                                bLoaded = true;
+                                SetOriginaldates(uploadedFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
+                                localCTX.ExecuteQuery();
+                            }
                         }
                         else
                         {
@@ -111,6 +119,7 @@ namespace Migrator.Connectors
                                 localCTX.Load(uploadedFile);
                                 localCTX.Load(uploadedFile.ListItemAllFields);
                                 localCTX.ExecuteQuery();
+                                bLoaded = true;
 
                                 SetOriginaldates(uploadedFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
 
@@ -168,11 +177,13 @@ namespace Migrator.Connectors
                 }
                 // Reached only after a retry-branch attempt succeeds. The first-attempt path
                 // already breaks inside the using block.
+                bNeedRetry = false;
                 break;
             } // end of while loop
 
-            // If every attempt was throttled, this returns whatever the last attempt assigned,
-            // which is null when none got as far as adding the file.
+            // If every attempt was throttled, the upload has failed.
+            if (bNeedRetry)
+                throw new Exception("SharePoint Throttling, retry attempts exhausted");
             return uploadedFile;
         }
 
@@ -187,6 +198,7 @@ namespace Migrator.Connectors
             Microsoft.SharePoint.Client.File newFile = null;
             ClientRequestWrapper req = null;
             bool bNeedRetry = false;
+            bool bLoaded = false;
             int nSecondTowait = 60;
             int nRetryCount = 0;
             int maxRetryCount = 3;
@@ -221,6 +233,7 @@ namespace Migrator.Connectors
                         localCTX.Load(newFile);
                         localCTX.Load(newFile.ListItemAllFields);
                         localCTX.ExecuteQuery();
+                        bLoaded = true;
 
                         SetOriginaldates(newFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
 
@@ -233,6 +246,12 @@ namespace Migrator.Connectors
                         if (req != null && req.Value != null)
                         {
                             localCTX.RetryQuery(req.Value);
+                            if (!bLoaded && newFile != null)
+                            {
+                                bLoaded = true;
+                                SetOriginaldates(newFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
+                                localCTX.ExecuteQuery();
+                            }
                         }
                         else
                         {
@@ -253,6 +272,7 @@ namespace Migrator.Connectors
                             localCTX.Load(newFile);
                             localCTX.Load(newFile.ListItemAllFields);
                             localCTX.ExecuteQuery();
+                            bLoaded = true;
 
                             SetOriginaldates(newFile, strFilePath, fileName, strComment, chInternalType, spFolderNode, localCTX);
 
@@ -299,9 +319,12 @@ namespace Migrator.Connectors
                 {
                     throw exUpload;
                 }
+                bNeedRetry = false;
                 break;
             } // end of while loop
 
+            if (bNeedRetry)
+                throw new Exception("SharePoint Throttling, retry attempts exhausted");
             return newFile;
         }
 
@@ -332,6 +355,7 @@ namespace Migrator.Connectors
                 // field accepts as text.
                 oListItem["Modified"] = originalTime.ToString("yyyy-MM-ddTHH:mm:ss");
                 FSHelper.GetCreatedUtc(strFilePath, out originalTime);
+                originalTime = GlobalTimeManager.GetDateTimeForSharePointSiteTimeZone(localCtx, originalTime);
                 oListItem["Created"] = originalTime.ToString("yyyy-MM-ddTHH:mm:ss");
             }
 
