@@ -195,6 +195,12 @@ namespace Migrator.Connectors
                         }
                     }
 
+                    if (needToRetry)
+                    {
+                        strErrMsg = "SharePoint Throttling, retry attempts exhausted";
+                        bResult = false;
+                    }
+
                     FireProgressEventDeleteHistory();
 
                     string strActionname = string.Format("Delete Version History (keep last {0} versions)", nVersionToRemain);
@@ -435,6 +441,12 @@ namespace Migrator.Connectors
                             bResult = false;
                             break;
                         }
+                    }
+
+                    if (needToRetry)
+                    {
+                        strErrMsg = "SharePoint Throttling, retry attempts exhausted";
+                        bResult = false;
                     }
 
                     FireProgressEventUpdateVersioningSettings();
@@ -933,6 +945,7 @@ namespace Migrator.Connectors
                                 attempt++;
                                 bResult = UpdateDocAttributes(nodeDragged, dicAttributes,
                                     chkType, bCreateNewVersions);
+                                bRetry = false;
                                 break;
                             }
                         }
@@ -984,6 +997,12 @@ namespace Migrator.Connectors
                             bResult = false;
                             break;
                         }
+                    }
+
+                    if (bRetry)
+                    {
+                        strErrMsg = "SharePoint Throttling, retry attempts exhausted";
+                        bResult = false;
                     }
 
                     FireProgressEventCheckIn();
