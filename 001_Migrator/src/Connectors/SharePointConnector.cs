@@ -238,23 +238,20 @@ namespace Migrator.Connectors
             // Connect to the host url through browser authentication
             try
             {
-                using (ClientContext ctx = ClaimClient.GetAuthenticatedContext(strHost))
+                ClientContext ctx = ClaimClient.GetAuthenticatedContext(strHost);
+                if (ctx != null)
                 {
-                    if (ctx != null)
-                    {
-                        ctx.Load(ctx.Web);
-                        ctx.ExecuteQueryWithRetry(3, 60000, "LoginWebBrowser", false, true);
+                    ctx.Load(ctx.Web);
+                    ctx.ExecuteQueryWithRetry(3, 60000, "LoginWebBrowser", false, true);
 
-                        ClientCTX = ctx;
-                        RootTitle = ctx.Web.Title;
-                        RootID = ctx.Web.Id.ToString();
+                    ClientCTX = ctx;
+                    RootTitle = ctx.Web.Title;
+                    RootID = ctx.Web.Id.ToString();
 
-                    }
-                    else
-                    {
-                        return false;
-                    }
-
+                }
+                else
+                {
+                    return false;
                 }
             }
             catch (Exception e)
