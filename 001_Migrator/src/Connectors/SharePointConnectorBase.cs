@@ -332,7 +332,7 @@ namespace Migrator.Connectors
                 // FSObjType 0 keeps files and excludes folder items. Scope='Recursive' includes
                 // files from every subfolder below the folder set further down. Preview pages hold
                 // 500 rows and other query types 750.
-                queryItems.ViewXml = string.Format("<View Scope='Recursive'><Query>\r\n                                         <Eq><FieldRef Name='FSObjType' /><Value Type='Integer'>0</Value></Eq></Query><RowLimit>{0}</RowLimit></View>", iRowLimit);
+                queryItems.ViewXml = string.Format("<View Scope='Recursive'><Query>\r\n                                         <Where><Eq><FieldRef Name='FSObjType' /><Value Type='Integer'>0</Value></Eq></Where></Query><RowLimit>{0}</RowLimit></View>", iRowLimit);
                 // For a folder where IsOwnThresholdCase() is true, Scope='Recursive' is dropped,
                 // so only files directly in that folder are returned, not files in its subfolders.
                 if (spCurrentNode.IsFolder && spCurrentNode.IsOwnThresholdCase())
@@ -458,14 +458,15 @@ namespace Migrator.Connectors
                 {
                     // Each page is fetched by a recursive call, so the stack depth grows with the
                     // page count. For example, 7,500 documents at 750 rows make 10 nested calls.
-                    // If a later page throws, that call logs and returns what it has, so earlier
-                    // pages are still returned without any error.
+                    // If a later page throws, that call logs the error and passes it on to the
+                    // caller.
                     docs.AddRange(GetDocumentsByCaml(localCTX, list, spCurrentNode, bGetAllFields, queryType, items.ListItemCollectionPosition));
                 }
             }
             catch (System.Exception ex)
             {
                 log.DebugFormat("GetDocumentsByCaml, exception: {0}", ex.Message);
+                throw;
             }
             return docs;
         }
