@@ -345,7 +345,6 @@ namespace Microsoft.Online.SharePoint.TenantAdministration
 
         internal SPOSitePropertiesEnumerable(ClientRuntimeContext ctx, SPOSitePropertiesEnumerableFilter filter) : base(ctx) => m_filter = filter;
 
-        public int NextStartIndex { get { return -1; } }
         public string NextStartIndexFromSharePoint { get { return null; } }
 
         internal override IEnumerable<SiteProperties> Fetch()

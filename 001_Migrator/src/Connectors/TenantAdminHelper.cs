@@ -246,7 +246,7 @@ namespace Migrator.Connectors
                         }
 
                         startIndex = spSitesEnum.NextStartIndexFromSharePoint;
-                    } while (spSitesEnum.NextStartIndex > 0);
+                    } while (startIndex != null);
                 }
             }
             catch (Exception ex)
