@@ -342,7 +342,7 @@ namespace Migrator.Dialogs
         }
         private bool CreateLabelControl(Point location, int iTab, string strMsg)
         {
-            m_btnAddToList.Enabled = true;
+            m_btnAddToList.Enabled = false;
 
             const string cstrControlName = @"m_Field_02";
             // Added 26.04.2019 to avoid issue in case of exception
@@ -680,9 +680,11 @@ namespace Migrator.Dialogs
                     }
                     if(field.FieldTypeKind == FieldType.DateTime)
                     {
-                        // TryParse reads the picker's display text in the current culture. If
-                        // parsing fails, the raw text is stored as a string instead of a DateTime.
-                        if(DateTime.TryParse(controls[0].Text, out DateTime dt))
+                        // The picker's own value is stored; date-only fields keep the date
+                        // without time. Other controls fall back to parsing the text.
+                        if(controls[0] is DateTimePicker dtp)
+                            valueToStore = dtp.Format == DateTimePickerFormat.Custom ? dtp.Value : dtp.Value.Date;
+                        else if(DateTime.TryParse(controls[0].Text, out DateTime dt))
                             valueToStore = dt;
                     }
                     else if(field.FieldTypeKind == FieldType.Invalid)
