@@ -75,7 +75,7 @@ namespace Migrator.Dialogs
                 this.m_label1.Text = string.Format("Retrieve Sharing Data for the Library: {0} of {1}", info.ProcessedLibraries, this.m_ProgressBar.Maximum);
                 // Integer percent of the libraries done, e.g. 3 of 8 libraries gives 300 / 8 =
                 // 37%.
-                this.Text = string.Format("{0} - {1}% completed", this.OriginalText, this.m_ProgressBar.Value * 100 / (this.m_ProgressBar.Maximum - this.m_ProgressBar.Minimum));
+                this.Text = string.Format("{0} - {1}% completed", this.OriginalText, this.m_ProgressBar.Value * 100 / Math.Max(1, this.m_ProgressBar.Maximum - this.m_ProgressBar.Minimum));
             }
             if (info.Update2Line)
             {
