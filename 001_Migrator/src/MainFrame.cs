@@ -707,12 +707,12 @@ namespace Migrator
             // right list.
             if (m_splitContainerTarget.Parent == m_splitContainerRight.Panel2)
             {
-                m_splitContainerTarget.Panel2.Controls.Remove(m_RightListView);
+                m_splitContainerTarget.Panel2.Controls.Remove(m_CurrentListView);
                 m_splitContainerTarget.Panel2.Controls.Add(m_propertiesListView);
             }
             else
             {
-                m_splitContainerRight.Panel2.Controls.Remove(m_RightListView);
+                m_splitContainerRight.Panel2.Controls.Remove(m_CurrentListView);
                 m_splitContainerRight.Panel2.Controls.Add(m_propertiesListView);
             }
 
@@ -860,7 +860,7 @@ namespace Migrator
             pCurrentNode = pCurrentNode.Parent;
             System.Windows.Forms.TreeView pTreeView = pCurrentNode.TreeView;
 
-            DirectoryNode pDNode = (DirectoryNode)pCurrentNode;
+            DirectoryNode pDNode = pCurrentNode as DirectoryNode;
             if (pDNode != null)
             {
                 this.LeftListView.LoadParentNode(pTreeView, pDNode);
@@ -895,7 +895,7 @@ namespace Migrator
             if (pCurrentNode is DirectoryNode)
             {
                 pDNode = pCurrentNode as DirectoryNode;
-                this.LeftListView.LoadParentNode(pTreeView, pDNode);
+                this.RightListView.LoadParentNode(pTreeView, pDNode);
                 return;
             }
             else if (pDNode == null && pCurrentNode is SPFolderNode)
