@@ -129,7 +129,11 @@ namespace Migrator.TermStoreBrowser {
                 }
                 // Reached only if the query succeeded. On an exception, IsLoaded stays false.
                 parentNode.IsLoaded = true;
-            } catch (Exception) {
+            } catch (Exception ex) {
+                // Put the placeholder back so the node can be expanded again to retry.
+                parentNode.Nodes.Clear();
+                parentNode.Nodes.Add(new TreeNode());
+                MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 // Runs on failure too, so the wait cursor never sticks.
                 Cursor.Current = Cursors.Default;
