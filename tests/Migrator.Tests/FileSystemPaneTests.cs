@@ -126,6 +126,16 @@ namespace Migrator.Tests
         }
 
         [Fact]
+        public void ExpandingAFolderGoneFromDiskLeavesItClosed()
+        {
+            DirectoryNode parent = ShowNewFolder("Gone/Inner/x.txt");
+            DirectoryNode gone = Ui.Run(() => Child(parent, "Gone"));
+            Directory.Delete(gone.DirInfo.FullName, true);
+            Ui.Run(() => gone.Expand());
+            Assert.False(Ui.Run(() => gone.IsExpanded));
+        }
+
+        [Fact]
         public void DeleteInTheListRemovesTheSelectedItemsFromDisk()
         {
             DirectoryNode node = ShowNewFolder("Sub/x.txt", "a.txt", "kept.txt");

@@ -88,9 +88,12 @@ namespace Migrator.Views
       if (e.Node is FileNode) return;
       DirectoryNode node = (DirectoryNode)e.Node;
 
-      // Throws from the event handler if the folder no longer exists on disk.
+      // Cancels the expand if the folder no longer exists on disk.
       if (!ZlpIOHelper.DirectoryExists(node.FullPath))
-        throw new DirectoryNotFoundException("Directory Not Found");
+      {
+        e.Cancel = true;
+        return;
+      }
 
       // The first child of an unloaded node is removed before the real children load. It must
       // exist, or Nodes[0] throws.
