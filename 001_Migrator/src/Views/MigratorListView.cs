@@ -68,10 +68,6 @@ namespace Migrator.Views
 
         bool m_bContextMenuActivated = false;
         bool m_bAirContextMenuActivated = false;
-        /// <summary>
-        /// This is shared by every MigratorListView instance; see InitContextMenuRecycleBin.
-        /// </summary>
-        private static bool m_bRecycleBinCtxMenuInitialized = false;
 
         /// <summary>
         /// The logger name is taken from the declaring type, so it follows the class without a
@@ -1364,19 +1360,18 @@ namespace Migrator.Views
         }
 
         /// <summary>
-        /// The flag is static, so the restore and delete handlers are attached once per process, on
-        /// the first recycle-bin right-click in any list view. If MenuFarm hands back the same menu
-        /// instance each time, attaching again would run each action once per attach.
+        /// The restore and delete handlers of this list view are attached on every recycle-bin
+        /// right-click; each is removed first, so a menu instance handed back again by MenuFarm
+        /// runs each action once per view. The handlers act only for the view that showed the menu.
         /// </summary>
         private void InitContextMenuRecycleBin()
         {
-            if (m_bRecycleBinCtxMenuInitialized == false)
+            if (ContextMenu_SP_List != null)
             {
-                m_bRecycleBinCtxMenuInitialized = true;
-
                 ToolStripItem item = (ToolStripItem)ContextMenu_SP_List.Items["restoreToolStripMenuItem1"];
             if (item != null)
             {
+                    item.Click -= new EventHandler(RestoreRecycleBinItem_Click);
                     item.Click += new EventHandler(RestoreRecycleBinItem_Click);
                 item.Tag = AbstractView.CMDs.SP_TREE_RESTORE;
             }
@@ -1384,14 +1379,26 @@ namespace Migrator.Views
             item = (ToolStripItem)ContextMenu_SP_List.Items["deleteToolStripMenuItem2"];
             if (item != null)
             {
+                    item.Click -= new EventHandler(DeleteRecycleBinItem_Click);
                     item.Click += new EventHandler(DeleteRecycleBinItem_Click);
                 item.Tag = AbstractView.CMDs.SP_TREE_DELETE;
             }
             }
         }
 
+        private bool IsMenuForThisView(object sender)
+        {
+            ToolStripItem menuItem = sender as ToolStripItem;
+            ContextMenuStrip menu = menuItem != null ? menuItem.Owner as ContextMenuStrip : null;
+            return menu == null || menu.SourceControl == null || menu.SourceControl == this;
+        }
+
         private void RestoreRecycleBinItem_Click(object sender, EventArgs e)
         {
+            if (IsMenuForThisView(sender) == false)
+            {
+                return;
+            }
             SelectedListViewItemCollection list = this.SelectedItems;
             if (list.Count == 0)
             {
@@ -1428,6 +1435,10 @@ namespace Migrator.Views
 
         private void DeleteRecycleBinItem_Click(object sender, EventArgs e)
         {
+            if (IsMenuForThisView(sender) == false)
+            {
+                return;
+            }
             SelectedListViewItemCollection list = this.SelectedItems;
             if (list.Count == 0)
             {
