@@ -194,11 +194,11 @@ namespace Migrator.Views
                             this.RefreshVersionList(sender, e);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // fail silently
+                        MessageBox.Show(ex.Message, "Add New Document Version", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
-                    // Reached whether or not the command threw, because the exception is swallowed
+                    // Reached whether or not the command threw, because the exception is handled
                     // above.
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                 }
