@@ -75,6 +75,7 @@ namespace Migrator.Views
             Bitmap image3 = new Bitmap(0x10, 0x10);
             Graphics graphics = Graphics.FromImage(image3);
             graphics.DrawImage(image, new Point(0, 0));
+            graphics.DrawImage(image2, new Point(0, 0));
             graphics.Save();
             return Icon.FromHandle(image3.GetHicon());
         }
