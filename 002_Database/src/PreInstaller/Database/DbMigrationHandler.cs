@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Dapper;
 
 namespace PreInstaller.Database
 {
@@ -38,10 +39,20 @@ namespace PreInstaller.Database
                     // new DB is not empty, do not migrate!
                     return true;
                 }
-                foreach (MigrateProject migrateProj in oAllProjects)
+                try
                 {
-                    if (migrateProj.Store(migrateSQLiteHelper))
-                        iMigProjCnt++;
+                    foreach (MigrateProject migrateProj in oAllProjects)
+                    {
+                        if (migrateProj.Store(migrateSQLiteHelper))
+                            iMigProjCnt++;
+                    }
+                }
+                catch (Exception)
+                {
+                    // The store held no project before this run, so the rows written so far are
+                    // taken back and the next run migrates every project again.
+                    migrateSQLiteHelper.GetConnection().Execute("DELETE FROM Projects;");
+                    throw;
                 }
                 if (iMigProjCnt > 0)
                 {
