@@ -17,12 +17,14 @@ namespace Migrator.Tests
             Assert.Equal(0, typeof(DbMigrationHandler).Assembly.EntryPoint.Invoke(null, null));
         }
 
-        [Fact]
-        public void ProjectTheMigrationStoresIsListedByTheProgram()
+        [Theory]
+        [InlineData("Migrated ", "user", "pass")]
+        [InlineData("O'Neil's ", "o'neil", "pa's")]
+        public void ProjectTheMigrationStoresIsListedByTheProgram(string strTitle, string strUser, string strPassword)
         {
             // The old program's folder, where the pre-installer finds its old file and puts the new store.
             Directory.CreateDirectory(FSHelper.GetAppDataFolder().Replace('\\', Path.DirectorySeparatorChar));
-            string title = "Migrated " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string title = strTitle + Guid.NewGuid().ToString("N").Substring(0, 8);
             MigrateProject project = new MigrateProject
             {
                 Title = title,
@@ -31,8 +33,8 @@ namespace Migrator.Tests
                 SourceServer = Places.NewFolder(),
                 TargetServer = "https://tenant.example/sites/a&b",
                 IsSPOnline = true,
-                User = "user",
-                Password = "pass"
+                User = strUser,
+                Password = strPassword
             };
             Assert.True(project.Store(new MigrateSQLiteHelper()));
 
@@ -40,6 +42,8 @@ namespace Migrator.Tests
             Assert.True(listed.IsSPOnline);
             Assert.Equal("https://tenant.example/sites/a&b", listed.TargetServer);
             Assert.Equal(project.SourceServer, listed.SourceServer);
+            Assert.Equal(strUser, listed.User);
+            Assert.Equal(strPassword, listed.Password);
         }
     }
 }

@@ -98,15 +98,8 @@ namespace PreInstaller.Database
                 targetServer = $"sponline&{targetServer}";
             }
 
-            // Quote doubling changes the stored values, since they are passed as parameters rather
-            // than spliced into SQL; "O'Neil" is stored as "O''Neil".
-            Title = Title.Replace("'", "''");
-            SourceServer = SourceServer.Replace("'", "''");
-            var User = this.User.Replace("'", "''");
-            var Password = this.Password.Replace("'", "''");
-            // Only the TargetServer property is doubled; the ServerName parameter uses
-            // targetServer captured earlier, so the server name keeps single quotes.
-            TargetServer = TargetServer.Replace("'", "''");
+            // Values are passed as parameters rather than spliced into SQL, so quotes are stored
+            // as they are; "O'Neil" is stored as "O'Neil".
             string insertStatement = @"INSERT INTO Projects 
                (PTitle, SourceSOLRIFENType, TargetSOLRIFENType, FSSourcePath, ServerName, UserName, LPassword, FilterID, UseBrowserAuth)
                VALUES 
