@@ -140,7 +140,7 @@ namespace PreInstaller.Database
                     int sp_solrifen_type = oProject.RightSOLRIFENType;
                     // Only target type 3 carries a "prefix&server" value; other types keep the
                     // server string unchanged.
-                    if (oProject.TargetServer.Contains("&") && sp_solrifen_type == 3)
+                    if (oProject.TargetServer != null && oProject.TargetServer.Contains("&") && sp_solrifen_type == 3)
                     {
                         string[] TargetServers = oProject.TargetServer.Split('&');
                         // Example: "sponline&host" splits into two parts, giving IsSPOnline true
@@ -171,8 +171,7 @@ namespace PreInstaller.Database
                             oProject.TargetServer = TargetServers[1];
                         }
                     }
-                    // A null ServerName makes Contains throw; the catch then drops this row and
-                    // every later one.
+                    // A null ServerName skips the split, and the row is kept with its null server.
                     oAllProjects.Add(oProject);
                 }
             }
