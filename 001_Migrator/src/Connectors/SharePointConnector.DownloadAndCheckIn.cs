@@ -459,7 +459,7 @@ namespace Migrator.Connectors
 
                 // Above 5000 child items, an empty result may come from the list view threshold,
                 // so CAML is tried instead when it is enabled.
-                if (SPChildFolders.Count == 0 && spSrcFolder.NumChildNodes > 5000 && SettingsReader.GetUseCaml())
+                if (SPChildFolders.Count == 0 && spSrcFolder.NumChildNodes > SharePointNode.ListViewThreshold && SettingsReader.GetUseCaml())
                 {
                     SPChildFolders = GetDocumentsByCaml(spSrcFolder);
                 }

@@ -16,7 +16,7 @@ namespace Migrator.Connectors
         /// The list view threshold of SharePoint: a library or folder with more items cannot be
         /// listed in one query.
         /// </summary>
-        private const int ListViewThreshold = 5000;
+        public const int ListViewThreshold = 5000;
 
         public SharePointNode()
         {
