@@ -12,15 +12,13 @@ namespace Migrator.Connectors
     {
         public Dictionary<AbstractFilterProvider.FilterAttributes, AbstractFilterProvider.FilterAttributes> dicAttMap;
 
-        protected bool m_bCustomFilter;
+        protected static bool m_bCustomFilter;
         /// <summary>
         /// Shared by all instances and cleared by every constructor and by ResetCustomFieldFlag.
         /// While it is set, calls return the result of the last scan without reading the
         /// project.
         /// </summary>
         private static bool m_bCustomFilterInitialized = false;
-
-        private static bool m_bCustomFilterShared = false;
 
         public AttributeMapper()
         {
@@ -45,7 +43,6 @@ namespace Migrator.Connectors
         {
             if (m_bCustomFilterInitialized)
             {
-                m_bCustomFilter = m_bCustomFilterShared;
                 return m_bCustomFilter;
             }
 
@@ -54,7 +51,6 @@ namespace Migrator.Connectors
             // again until the flag is cleared.
             m_bCustomFilterInitialized = true; // to avoid analysis for each item if it is not desired
             m_bCustomFilter = false;
-            m_bCustomFilterShared = false;
 
             if (lFiltering == null || lFiltering.Count == 0)
             {
@@ -66,7 +62,6 @@ namespace Migrator.Connectors
                 if (!String.IsNullOrEmpty(filter.CustomFieldName))
                 {
                     m_bCustomFilter = true;
-                    m_bCustomFilterShared = true;
                     return true;
                 }
             }
