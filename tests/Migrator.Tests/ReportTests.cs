@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
-using System.Xml;
 using System.Xml.Linq;
 using ClosedXML.Excel;
 using Migrator.Commands;
@@ -284,14 +282,9 @@ namespace Migrator.Tests
         /// <summary>Changes the site's side store as SharePoint would hold it (JSON as XML).</summary>
         private static void EditStore(Action<XElement> edit)
         {
-            string file = Path.Combine(Places.SiteFolder(App.SiteUrl), ".spstore", "web.json");
-            XElement web;
-            using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(File.ReadAllBytes(file), XmlDictionaryReaderQuotas.Max))
-                web = XElement.Load(reader);
+            XElement web = SideStore.Read();
             edit(web);
-            using (FileStream fs = File.Create(file))
-            using (XmlDictionaryWriter writer = JsonReaderWriterFactory.CreateJsonWriter(fs))
-                web.WriteTo(writer);
+            SideStore.Write(web);
         }
 
         private static XElement Json(params XElement[] members)

@@ -3,11 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization.Json;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml;
 using System.Xml.Linq;
 using Migrator.Common;
 using Migrator.Connectors;
@@ -29,7 +26,6 @@ namespace Migrator.Tests
         private readonly string m_strId = Guid.NewGuid().ToString("N").Substring(0, 8);
         private readonly string m_strPrevious = Ui.Run(() => App.Frame.CurrentProject.Title);
         private static readonly string s_strDocs = Path.Combine(Places.SiteFolder(App.SiteUrl), "Documents");
-        private static readonly string s_strStore = Path.Combine(Places.SiteFolder(App.SiteUrl), ".spstore", "web.json");
 
         public void Dispose()
         {
@@ -168,7 +164,7 @@ namespace Migrator.Tests
 
             bool bDeleted = answer == DialogResult.Yes;
             Assert.Equal(bDeleted, !File.Exists(Path.Combine(folder, item)) && !Directory.Exists(Path.Combine(folder, item)));
-            Assert.Equal(bDeleted, ReadStore().Element("Recycle").Elements().Any(r => (string)r.Element("Title") == item && ((string)r.Element("DirName")).EndsWith(Path.GetFileName(folder))));
+            Assert.Equal(bDeleted, SideStore.Read().Element("Recycle").Elements().Any(r => (string)r.Element("Title") == item && ((string)r.Element("DirName")).EndsWith(Path.GetFileName(folder))));
         }
 
         [Theory]
@@ -259,11 +255,11 @@ namespace Migrator.Tests
         {
             string library = "Lib" + m_strId;
             Directory.CreateDirectory(Path.Combine(Places.SiteFolder(App.SiteUrl), library));
-            XElement web = ReadStore();
-            XElement list = Json("{'Folder':'" + library + "','Id':'" + Guid.NewGuid() + "','Title':'" + library + "','Versioning':true,'Fields':[{'Name':'Dept','Title':'Department','Type':'Text'}]}");
+            XElement web = SideStore.Read();
+            XElement list = SideStore.Json("{'Folder':'" + library + "','Id':'" + Guid.NewGuid() + "','Title':'" + library + "','Versioning':true,'Fields':[{'Name':'Dept','Title':'Department','Type':'Text'}]}");
             list.Name = "item";
             web.Element("Lists").Add(list);
-            WriteStore(web);
+            SideStore.Write(web);
             string local = LocalFolder("A", "a.txt");
             RegistryManager.SetValueBool("EnableMetadataOnUpload", true);
 
@@ -282,7 +278,7 @@ namespace Migrator.Tests
             }))
                 Ui.Run(() => { Copy(left, "a.txt"); Paste(m_frame.RightTreeView); });
 
-            XElement item = ReadStore().Element("Lists").Elements().Single(l => (string)l.Element("Folder") == library).Element("Items").Elements().Single(i => (string)i.Element("Path") == "a.txt");
+            XElement item = SideStore.Read().Element("Lists").Elements().Single(l => (string)l.Element("Folder") == library).Element("Items").Elements().Single(i => (string)i.Element("Path") == "a.txt");
             Assert.Equal("Sales", (string)item.Element("Values").Element("Dept"));
         }
 
@@ -527,29 +523,6 @@ namespace Migrator.Tests
             }))
                 Ui.Run(() => Menus.Click(m_frame.MainMenuStrip, "Open a Connection..."));
             Assert.Equal(strTitle, Ui.Run(() => m_frame.CurrentProject.Title));
-        }
-
-        /// <summary>The site's side store in the XML form of its JSON.</summary>
-        private static XElement ReadStore()
-        {
-            using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(File.ReadAllBytes(s_strStore), XmlDictionaryReaderQuotas.Max))
-                return XElement.Load(reader);
-        }
-
-        /// <summary>Writes the side store back with a later time stamp, so the stand-in reads it again.</summary>
-        private static void WriteStore(XElement web)
-        {
-            DateTime stamp = File.GetLastWriteTimeUtc(s_strStore);
-            using (FileStream fs = File.Create(s_strStore))
-            using (XmlDictionaryWriter writer = JsonReaderWriterFactory.CreateJsonWriter(fs))
-                web.WriteTo(writer);
-            File.SetLastWriteTimeUtc(s_strStore, stamp.AddSeconds(2));
-        }
-
-        private static XElement Json(string strJson)
-        {
-            using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(strJson.Replace('\'', '"')), XmlDictionaryReaderQuotas.Max))
-                return XElement.Load(reader);
         }
     }
 }

@@ -2,10 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization.Json;
-using System.Text;
 using System.Windows.Forms;
-using System.Xml;
 using System.Xml.Linq;
 using Migrator.Common;
 using Migrator.Connectors;
@@ -26,7 +23,6 @@ namespace Migrator.Tests
     {
         private readonly MainFrame m_frame = App.Frame;
         private readonly string m_strLib = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private static readonly string s_strStore = Path.Combine(Places.SiteFolder(App.SiteUrl), ".spstore", "web.json");
 
         private string LibFolder => Path.Combine(Places.SiteFolder(App.SiteUrl), m_strLib);
 
@@ -166,7 +162,7 @@ namespace Migrator.Tests
                 Ui.Run(() => Menus.Click(RightClick(bin, i => true), strMenu));
 
             Assert.Equal(bBack, File.Exists(Path.Combine(LibFolder, "a.txt")) && File.Exists(Path.Combine(LibFolder, "b.txt")));
-            Assert.DoesNotContain(ReadStore().Element("Recycle").Elements(), r => ((string)r.Element("DirName")).EndsWith("/" + m_strLib));
+            Assert.DoesNotContain(SideStore.Read().Element("Recycle").Elements(), r => ((string)r.Element("DirName")).EndsWith("/" + m_strLib));
         }
 
         [Fact]
@@ -387,25 +383,25 @@ namespace Migrator.Tests
             }
             if (strSettings == null)
                 return;
-            XElement web = ReadStore();
-            XElement library = Json("{'Folder':'" + m_strLib + "','Id':'" + Guid.NewGuid() + "','Title':'" + m_strLib + "','Versioning':true," + strSettings + "}");
+            XElement web = SideStore.Read();
+            XElement library = SideStore.Json("{'Folder':'" + m_strLib + "','Id':'" + Guid.NewGuid() + "','Title':'" + m_strLib + "','Versioning':true," + strSettings + "}");
             library.Name = "item";
             web.Element("Lists").Add(library);
-            WriteStore(web);
+            SideStore.Write(web);
         }
 
         /// <summary>A term set Regions (Europe > Germany) in a new term store of the site; returns "storeId termSetId".</summary>
         private static string NewTermSet()
         {
             Guid store = Guid.NewGuid(), set = Guid.NewGuid();
-            XElement web = ReadStore();
+            XElement web = SideStore.Read();
             if (web.Element("TermStores") == null)
                 web.Add(new XElement("TermStores", new XAttribute("type", "array")));
-            XElement termStore = Json("{'Id':'" + store + "','Name':'Managed Metadata','TermSets':[{'Id':'" + set + "','Name':'Regions','Terms':[{'Id':'" + Guid.NewGuid() +
+            XElement termStore = SideStore.Json("{'Id':'" + store + "','Name':'Managed Metadata','TermSets':[{'Id':'" + set + "','Name':'Regions','Terms':[{'Id':'" + Guid.NewGuid() +
                 "','Name':'Europe','Terms':[{'Id':'" + Guid.NewGuid() + "','Name':'Germany'}]}]}]}");
             termStore.Name = "item";
             web.Element("TermStores").Add(termStore);
-            WriteStore(web);
+            SideStore.Write(web);
             return store + " " + set;
         }
 
@@ -528,35 +524,12 @@ namespace Migrator.Tests
 
         private XElement Library()
         {
-            return ReadStore().Element("Lists").Elements().Single(l => (string)l.Element("Folder") == m_strLib);
+            return SideStore.Read().Element("Lists").Elements().Single(l => (string)l.Element("Folder") == m_strLib);
         }
 
         private XElement Item(string strPath)
         {
             return Library().Element("Items").Elements().Single(i => (string)i.Element("Path") == strPath);
-        }
-
-        /// <summary>The site's side store in the XML form of its JSON.</summary>
-        private static XElement ReadStore()
-        {
-            using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(File.ReadAllBytes(s_strStore), XmlDictionaryReaderQuotas.Max))
-                return XElement.Load(reader);
-        }
-
-        /// <summary>Writes the side store back with a later time stamp, so the stand-in reads it again.</summary>
-        private static void WriteStore(XElement web)
-        {
-            DateTime stamp = File.GetLastWriteTimeUtc(s_strStore);
-            using (FileStream fs = File.Create(s_strStore))
-            using (XmlDictionaryWriter writer = JsonReaderWriterFactory.CreateJsonWriter(fs))
-                web.WriteTo(writer);
-            File.SetLastWriteTimeUtc(s_strStore, stamp.AddSeconds(2));
-        }
-
-        private static XElement Json(string strJson)
-        {
-            using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(strJson.Replace('\'', '"')), XmlDictionaryReaderQuotas.Max))
-                return XElement.Load(reader);
         }
     }
 }
