@@ -102,7 +102,7 @@ namespace Migrator.Tests
                     Menus.Click(frame.LeftListView.ContextMenu_FS_List, "Copy");
                     MigratorTreeView site = (MigratorTreeView)frame.RightTreeView;
                     site.SelectedNode = site.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Documents");
-                    Menus.Click(site.ContextMenu_LL_Tree, "Paste");
+                    Menus.Click(Menus.OfSelectedNode(site), "Paste");
                 });
             }
             string library = Path.Combine(Places.SiteFolder(App.SiteUrl), "Documents");

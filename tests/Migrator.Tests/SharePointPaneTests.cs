@@ -109,7 +109,7 @@ namespace Migrator.Tests
             TreeNode node = Ui.Run(() => m_frame.RightTreeView.SelectedNode);
             Ui.Run(() => node.Expand());
             using (new Dialogs(form => { Dialogs.Type(form, "m_txtFolderName", name); Dialogs.Click(form, "Save"); return DialogResult.None; }))
-                Ui.Run(() => Menus.Click(bTree ? TreeMenu(m_frame.RightTreeView) : RightClick(list), "New Folder"));
+                Ui.Run(() => Menus.Click(bTree ? Menus.OfSelectedNode(m_frame.RightTreeView) : RightClick(list), "New Folder"));
 
             Assert.True(Directory.Exists(Path.Combine(folder, name)));
             Ui.Run(() => Assert.Equal(new[] { name }, node.Nodes.Cast<TreeNode>().Select(n => n.Text)));
@@ -144,7 +144,7 @@ namespace Migrator.Tests
             string folder = SpFolder("R", "old.txt", "Inner/x.txt");
             MigratorListView list = OpenSp(bTree ? new[] { "Documents", Path.GetFileName(folder), strOld } : new[] { "Documents", Path.GetFileName(folder) });
             using (new Dialogs(form => { Dialogs.Type(form, "m_txtFolderName", strNew); Dialogs.Click(form, "Save"); return DialogResult.None; }))
-                Ui.Run(() => Menus.Click(bTree ? TreeMenu(m_frame.RightTreeView) : RightClick(list, strOld), "Rename"));
+                Ui.Run(() => Menus.Click(bTree ? Menus.OfSelectedNode(m_frame.RightTreeView) : RightClick(list, strOld), "Rename"));
 
             Assert.True(File.Exists(Path.Combine(folder, strNew)) || File.Exists(Path.Combine(folder, strNew, "x.txt")));
             Assert.False(File.Exists(Path.Combine(folder, strOld)) || Directory.Exists(Path.Combine(folder, strOld)));
@@ -160,7 +160,7 @@ namespace Migrator.Tests
             string item = bTree ? "Inner" : "old.txt";
             MigratorListView list = OpenSp(bTree ? new[] { "Documents", Path.GetFileName(folder), item } : new[] { "Documents", Path.GetFileName(folder) });
             using (new Dialogs(answer))
-                Ui.Run(() => Menus.Click(bTree ? TreeMenu(m_frame.RightTreeView) : RightClick(list, item), "Delete"));
+                Ui.Run(() => Menus.Click(bTree ? Menus.OfSelectedNode(m_frame.RightTreeView) : RightClick(list, item), "Delete"));
 
             bool bDeleted = answer == DialogResult.Yes;
             Assert.Equal(bDeleted, !File.Exists(Path.Combine(folder, item)) && !Directory.Exists(Path.Combine(folder, item)));
@@ -298,7 +298,7 @@ namespace Migrator.Tests
                         Drop(left, "ListViewItemDataRight", Select(right, "a.txt", "Sub"), new Point(5, 5));
                     else
                     {
-                        Menus.Click(TreeMenu(m_frame.RightTreeView), "Copy Folder");
+                        Menus.Click(Menus.OfSelectedNode(m_frame.RightTreeView), "Copy Folder");
                         Paste(m_frame.LeftTreeView);
                         local = Path.Combine(local, Path.GetFileName(source));
                     }
@@ -357,7 +357,7 @@ namespace Migrator.Tests
                 {
                     Menus.Click(RightClick(list, "doc.txt"), "Cut  Move");
                     OpenSp("Documents", Path.GetFileName(target));
-                    Menus.Click(TreeMenu(m_frame.RightTreeView), "Paste");
+                    Menus.Click(Menus.OfSelectedNode(m_frame.RightTreeView), "Paste");
                 });
 
             bool bMoved = strConflict != "Skip this file";
@@ -377,7 +377,7 @@ namespace Migrator.Tests
                 {
                     Menus.Click(RightClick(list, Path.GetFileName(source)), "Cut  Move");
                     OpenSp("Documents", Path.GetFileName(target));
-                    Menus.Click(TreeMenu(m_frame.RightTreeView), "Paste");
+                    Menus.Click(Menus.OfSelectedNode(m_frame.RightTreeView), "Paste");
                 });
             Assert.True(File.Exists(Path.Combine(target, Path.GetFileName(source), "doc.txt")));
         }
@@ -468,15 +468,6 @@ namespace Migrator.Tests
             return menu;
         }
 
-        /// <summary>Opens the menu of the tree's selected node and closes it again; returns it.</summary>
-        private static ContextMenuStrip TreeMenu(TreeView tree)
-        {
-            ContextMenuStrip menu = tree.SelectedNode.ContextMenuStrip;
-            menu.Show(tree, tree.SelectedNode.Bounds.Location);
-            menu.Close();
-            return menu;
-        }
-
         private static void Copy(MigratorListView list, params string[] names)
         {
             Menus.Click(RightClick(list, names), "Copy");
@@ -484,7 +475,7 @@ namespace Migrator.Tests
 
         private static void Paste(TreeView tree)
         {
-            Menus.Click(TreeMenu(tree), "Paste");
+            Menus.Click(Menus.OfSelectedNode(tree), "Paste");
         }
 
         /// <summary>Raises enter, over and drop on the control at the point, with the data a drag from a pane carries.</summary>

@@ -11,6 +11,15 @@ namespace Migrator.Tests
             Find(menu.Items, text).PerformClick();
         }
 
+        /// <summary>Opens the menu of the tree's selected node, as a right-click does (opening sets what it offers), and closes it again; returns it.</summary>
+        public static ContextMenuStrip OfSelectedNode(TreeView tree)
+        {
+            ContextMenuStrip menu = tree.SelectedNode.ContextMenuStrip;
+            menu.Show(tree, tree.SelectedNode.Bounds.Location);
+            menu.Close();
+            return menu;
+        }
+
         public static ToolStripItem Find(ToolStripItemCollection items, string text)
         {
             foreach (ToolStripItem item in items)
