@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,6 +15,7 @@ namespace Migrator.Tests
     internal static class Ui
     {
         private static readonly Control s_pump;
+        private static string s_strStuck;
 
         static Ui()
         {
@@ -39,9 +41,13 @@ namespace Migrator.Tests
 
         public static T Run<T>(Func<T> step)
         {
+            if (!s_pump.InvokeRequired)
+                return step();
+            if (s_strStuck != null)
+                throw new TimeoutException(s_strStuck);
             T result = default(T);
             Exception error = null;
-            s_pump.Invoke((MethodInvoker)delegate
+            IAsyncResult done = s_pump.BeginInvoke((MethodInvoker)delegate
             {
                 try
                 {
@@ -52,6 +58,13 @@ namespace Migrator.Tests
                     error = e;
                 }
             });
+            // A step that does not end (a window nobody answers, a hung display) fails, and so does
+            // every later step, so the run ends instead of waiting.
+            if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromMinutes(1)))
+            {
+                s_strStuck = "A step did not end; windows open: " + string.Join(" | ", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(Dialogs.TextOf));
+                throw new TimeoutException(s_strStuck);
+            }
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
             return result;
@@ -83,6 +96,10 @@ namespace Migrator.Tests
             {
                 if (s_frame == null)
                     Ui.Run(Start);
+                // Each test starts with an empty session log. Under Mono a log that scrolls while a
+                // worker thread shows a dialog can hang X11: the scroll waits for an event that the
+                // dialog's message loop takes.
+                Ui.Run(() => s_frame.ActionLogView.Items.Clear());
                 return s_frame;
             }
         }
