@@ -88,7 +88,7 @@ namespace Migrator.Tests
             {
                 MigratorListView list = OpenSp("Documents");
                 Ui.Run(() => Menus.Click(RightClick(list, Path.GetFileName(folder)), "View in Browser"));
-                for (int i = 0; i < 50 && !File.Exists(seen); i++)
+                for (int i = 0; i < 50 && (!File.Exists(seen) || new FileInfo(seen).Length == 0); i++)
                     Thread.Sleep(100);
             }
             finally

@@ -350,7 +350,8 @@ namespace Migrator.Tests
             using (Dialogs dialogs = new Dialogs(form => form is ProgressWindow ? DialogResult.None : DialogResult.Yes))
             {
                 Ui.Run(() => Click(Open(), "Enforce Naming Convention...", m_strLib));
-                Assert.Contains(dialogs.Seen, s => s.Contains("Renamed Folders: 1") && s.Contains("Renamed Files: 2"));
+                // The summary comes from the worker thread once the progress window has closed.
+                Assert.True(dialogs.Closed(s => s.Contains("Renamed Folders: 1") && s.Contains("Renamed Files: 2")));
             }
             Assert.True(File.Exists(Path.Combine(LibFolder, "bad_name.txt")));
             Assert.True(File.Exists(Path.Combine(LibFolder, "my_folder", "x_y.txt")));

@@ -33,6 +33,30 @@ namespace Migrator.Tests
         {
         }
 
+        /// <summary>
+        /// Waits until a window whose text passes the test has been answered and has closed: one
+        /// that a worker thread shows after the step has ended. False if none did within 10 s.
+        /// </summary>
+        public bool Closed(Func<string, bool> text)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                bool bSeen;
+                lock (Seen)
+                    bSeen = Seen.Any(text);
+                try
+                {
+                    if (bSeen && !Application.OpenForms.Cast<Form>().Any(f => text(TextOf(f))))
+                        return true;
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
         public static string TextOf(Form form)
         {
             FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
