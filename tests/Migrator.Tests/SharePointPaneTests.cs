@@ -22,7 +22,7 @@ namespace Migrator.Tests
     /// </summary>
     public class SharePointPaneTests : IDisposable
     {
-        private readonly MainFrame m_frame = App.Frame;
+        private readonly MainFrame m_frame = App.FrameWithEmptyLog();
         private readonly string m_strId = Guid.NewGuid().ToString("N").Substring(0, 8);
         private readonly string m_strPrevious = Ui.Run(() => App.Frame.CurrentProject.Title);
         private static readonly string s_strDocs = Path.Combine(Places.SiteFolder(App.SiteUrl), "Documents");

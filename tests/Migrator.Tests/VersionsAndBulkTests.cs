@@ -21,7 +21,7 @@ namespace Migrator.Tests
     /// </summary>
     public class VersionsAndBulkTests
     {
-        private readonly MainFrame m_frame = App.Frame;
+        private readonly MainFrame m_frame = App.FrameWithEmptyLog();
         private readonly string m_strLib = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         private string LibFolder => Path.Combine(Places.SiteFolder(App.SiteUrl), m_strLib);

@@ -44,17 +44,26 @@ namespace Migrator.Tests
                 bool bSeen;
                 lock (Seen)
                     bSeen = Seen.Any(text);
+                if (bSeen && !OpenForms().Any(f => text(TextOf(f))))
+                    return true;
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        /// <summary>The open windows; read again when one opens or closes while they are read.</summary>
+        public static Form[] OpenForms()
+        {
+            while (true)
+            {
                 try
                 {
-                    if (bSeen && !Application.OpenForms.Cast<Form>().Any(f => text(TextOf(f))))
-                        return true;
+                    return Application.OpenForms.Cast<Form>().ToArray();
                 }
                 catch (InvalidOperationException)
                 {
                 }
-                Thread.Sleep(50);
             }
-            return false;
         }
 
         public static string TextOf(Form form)
@@ -87,16 +96,7 @@ namespace Migrator.Tests
         {
             while (!m_bStop)
             {
-                Form[] forms;
-                try
-                {
-                    forms = Application.OpenForms.Cast<Form>().ToArray();
-                }
-                catch (InvalidOperationException)
-                {
-                    continue;
-                }
-                foreach (Form form in forms)
+                foreach (Form form in OpenForms())
                 {
                     if (form.Visible && form.Modal && m_handled.Add(form))
                     {

@@ -62,7 +62,7 @@ namespace Migrator.Tests
             // every later step, so the run ends instead of waiting.
             if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromMinutes(1)))
             {
-                s_strStuck = "A step did not end; windows open: " + string.Join(" | ", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(Dialogs.TextOf));
+                s_strStuck = "A step did not end; windows open: " + string.Join(" | ", Dialogs.OpenForms().Where(f => f.Visible).Select(Dialogs.TextOf));
                 throw new TimeoutException(s_strStuck);
             }
             if (error != null)
@@ -96,12 +96,20 @@ namespace Migrator.Tests
             {
                 if (s_frame == null)
                     Ui.Run(Start);
-                // Each test starts with an empty session log. Under Mono a log that scrolls while a
-                // worker thread shows a dialog can hang X11: the scroll waits for an event that the
-                // dialog's message loop takes.
-                Ui.Run(() => s_frame.ActionLogView.Items.Clear());
                 return s_frame;
             }
+        }
+
+        /// <summary>
+        /// The main window with an empty session log, for a test that begins. Under Mono a log that
+        /// scrolls while a worker thread shows a dialog can hang X11: the scroll waits for an event
+        /// that the dialog's message loop takes.
+        /// </summary>
+        public static MainFrame FrameWithEmptyLog()
+        {
+            MainFrame frame = Frame;
+            Ui.Run(() => frame.ActionLogView.Items.Clear());
+            return frame;
         }
 
         private static void Start()
