@@ -411,6 +411,8 @@ namespace Microsoft.SharePoint.Client
     {
         internal List m_list;
         internal string m_strName;
+        /// <summary>Found by GetByTitle, which SharePoint matches against the display title alone.</summary>
+        internal bool m_bByTitle;
 
         internal Field() { }
 
@@ -422,7 +424,7 @@ namespace Microsoft.SharePoint.Client
 
         internal FieldData Data { get { return Store.Op(() => FieldCollection.Find(m_list.Data, m_strName)); } }
         internal FieldData D { get { return Data ?? new FieldData { Name = m_strName, Type = "Text" }; } }
-        internal override bool Present() { return Data != null; }
+        internal override bool Present() { return Data != null && (!m_bByTitle || string.Equals(Title, m_strName, StringComparison.OrdinalIgnoreCase)); }
         internal override string Missing { get { return string.Format("Column '{0}' does not exist. It may have been deleted by another user.", m_strName); } }
 
         internal override void Assign(ClientObject src)
@@ -434,6 +436,7 @@ namespace Microsoft.SharePoint.Client
 
         public string Title { get { return D.Title ?? D.Name; } }
         public string StaticName { get { return D.Name; } }
+        public string InternalName { get { return D.Name; } }
         public string TypeAsString { get { return D.Type; } }
         public FieldType FieldTypeKind { get { FieldType k; return Enum.TryParse(D.Type, out k) ? k : FieldType.Invalid; } }
         public bool Hidden { get { return D.Hidden; } }
@@ -532,7 +535,7 @@ namespace Microsoft.SharePoint.Client
 
         public Field GetByInternalNameOrTitle(string strName) => new Field(m_ctx, m_list, strName);
 
-        public Field GetByTitle(string title) => new Field(m_ctx, m_list, title);
+        public Field GetByTitle(string title) => new Field(m_ctx, m_list, title) { m_bByTitle = true };
     }
 
     public class ContentTypeId { public string StringValue { get; internal set; } }

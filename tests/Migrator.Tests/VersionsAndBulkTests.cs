@@ -245,6 +245,35 @@ namespace Migrator.Tests
         }
 
         [Fact]
+        public void BulkUpdateFindsALookupValueInTheColumnThatTheFieldLooksUp()
+        {
+            string strRelated = m_strLib + "Customers";
+            Guid related = Guid.NewGuid();
+            Directory.CreateDirectory(Path.Combine(Places.SiteFolder(App.SiteUrl), strRelated));
+            File.WriteAllText(Path.Combine(Places.SiteFolder(App.SiteUrl), strRelated, "acme.txt"), "");
+            XElement web = SideStore.Read();
+            XElement list = SideStore.Json("{'Folder':'" + strRelated + "','Id':'" + related + "','Title':'" + strRelated + "','Versioning':true," +
+                "'Fields':[{'Name':'CustName','Title':'Customer Name','Type':'Text'}],'NextId':8,'Items':[{'Id':7,'Path':'acme.txt','Major':1,'Values':{'CustName':'Acme'}}]}");
+            list.Name = "item";
+            web.Element("Lists").Add(list);
+            SideStore.Write(web);
+            NewLibrary("'Fields':[{'Name':'Customer','Type':'Lookup','LookupList':'" + related + "','LookupField':'CustName'}]", "a.txt");
+            MigratorListView docs = Open(m_strLib);
+            using (new Dialogs(form =>
+            {
+                if (!(form is DlgBulkUpdateAttributes))
+                    return form is ProgressWindow ? DialogResult.None : DialogResult.OK;
+                AddAttribute(form, "Customer (Lookup, optional)", "Acme");
+                Dialogs.Click(form, "Update");
+                // After a "not found" warning the dialog's Close alone does not end it under Mono.
+                return DialogResult.OK;
+            }))
+                Ui.Run(() => Click(docs, "Bulk update Document Properties...", "a.txt"));
+
+            Assert.Equal("7", (string)Item("a.txt").Element("Values").Element("Customer"));
+        }
+
+        [Fact]
         public void BulkUpdateOfContentTypesSetsTheChosenType()
         {
             NewLibrary("'ContentTypesEnabled':true,'ContentTypes':[{'Id':'0x0101','Name':'Document'},{'Id':'0x010100A1B2','Name':'Contract','Group':'Custom'}]", "a.txt", "b.txt");

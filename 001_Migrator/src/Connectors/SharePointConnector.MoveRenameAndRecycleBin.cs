@@ -141,7 +141,7 @@ namespace Migrator.Connectors
                 localCTX.Load(dwsList);
                 localCTX.Load(dwsList.Fields);
     
-                Field oField = dwsList.Fields.GetByTitle(strLookupColumnName);
+                Field oField = dwsList.Fields.GetByInternalNameOrTitle(strLookupColumnName);
                 localCTX.Load(oField);
                 // This first round trip is needed because the field type goes into the Value Type
                 // attribute of the query.
@@ -149,7 +149,7 @@ namespace Migrator.Connectors
                 // Column name and value are HTML-encoded so quotes and angle brackets cannot break
                 // the XML. For example, a Text column with value "A&B" yields <Value
                 // Type='Text'>A&amp;B</Value>. RowLimit 1 returns at most one item.
-                string query = "<View><Query><Where><Eq><FieldRef Name='" + Microsoft.SharePoint.Client.Utilities.HttpUtility.HtmlEncode(strLookupColumnName) + "' /><Value Type='" 
+                string query = "<View><Query><Where><Eq><FieldRef Name='" + Microsoft.SharePoint.Client.Utilities.HttpUtility.HtmlEncode(oField.InternalName) + "' /><Value Type='" 
                     + oField.FieldTypeKind.ToString() 
                     + "'>" + Microsoft.SharePoint.Client.Utilities.HttpUtility.HtmlEncode(strLookupValue) + "</Value></Eq></Where></Query><RowLimit>1</RowLimit></View>";
                 CamlQuery camlQueryOfDuplicatedAuthors = new CamlQuery();
