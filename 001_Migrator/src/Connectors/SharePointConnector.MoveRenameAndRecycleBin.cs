@@ -447,8 +447,8 @@ namespace Migrator.Connectors
 
         private User GetCurrentUser()
         {
-            // The user is cached after the first success. After a failure m_stUser stays null, so
-            // the next call tries again.
+            // The user is cached after the first success. After a failure m_stUser is set back to
+            // null, so the next call tries again.
             if (m_stUser == null)
             {
                 try
@@ -468,7 +468,7 @@ namespace Migrator.Connectors
                 }
                 catch(Exception exc)
                 {
-
+                    m_stUser = null;
                 }
             }
             return m_stUser;
