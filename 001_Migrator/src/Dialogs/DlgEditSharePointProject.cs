@@ -39,19 +39,19 @@ namespace Migrator.Dialogs
             // overwrites it when a project is given.
             this.m_txtProjectName.Text = string.Format("FileSystem_to_SharePoint_{0:d}",DateTime.Now.Date);
 
+            // The item order is a contract: index 0 is the placeholder, 1 is on-premises and 2 is
+            // Online. Save, test, prefix and checkbox logic all compare against these numbers, so
+            // reordering breaks them. The fields are only filled when a project is passed in.
+            this.m_cmbSharePointServerVersion.Items.Add("< Select SharePoint Version >");
+            this.m_cmbSharePointServerVersion.Items.Add("SharePoint On-Premises: 2013 / 2016 / 2019");
+            this.m_cmbSharePointServerVersion.Items.Add("SharePoint Online / Office 365 / OneDrive");
+            // Setting the index raises SelectedIndexChanged, which disables and unchecks browser
+            // authentication until a real version is chosen.
+            m_cmbSharePointServerVersion.SelectedIndex = 0;
+
             if (pProject != null)
             {
                 this.m_pOriginalProject = pProject;
-                // The item order is a contract: index 0 is the placeholder, 1 is on-premises and 2
-                // is Online. Save, test, prefix and checkbox logic all compare against these
-                // numbers, so reordering breaks them. The list and the fields are only filled when
-                // a project is passed in.
-                this.m_cmbSharePointServerVersion.Items.Add("< Select SharePoint Version >");
-                this.m_cmbSharePointServerVersion.Items.Add("SharePoint On-Premises: 2013 / 2016 / 2019");
-                this.m_cmbSharePointServerVersion.Items.Add("SharePoint Online / Office 365 / OneDrive");
-                // Setting the index raises SelectedIndexChanged, which disables and unchecks
-                // browser authentication until a real version is chosen.
-                m_cmbSharePointServerVersion.SelectedIndex = 0;
                 this.FillDialogFields(pProject);
 
                 this.Text = "Edit Connection (File System / MS SharePoint)";
