@@ -183,6 +183,12 @@ namespace Migrator.Connectors
                     case AbstractFilterProvider.FilterAttributes.LL_OBJECT_NAME:
                         strValue = llNode.Name;
                         break;
+                    case AbstractFilterProvider.FilterAttributes.LL_DOC_OWNER:
+                        strValue = llNode.Owner;
+                        break;
+                    case AbstractFilterProvider.FilterAttributes.LL_DOC_AUTHOR:
+                        strValue = llNode.Author;
+                        break;
                     case AbstractFilterProvider.FilterAttributes.LL_DOC_MOD_DATE:
                         strValue = llNode.ModDate;
                         break;
