@@ -247,16 +247,9 @@ namespace Migrator.Tests
         [Fact]
         public void BulkUpdateFindsALookupValueInTheColumnThatTheFieldLooksUp()
         {
-            string strRelated = m_strLib + "Customers";
             Guid related = Guid.NewGuid();
-            Directory.CreateDirectory(Path.Combine(Places.SiteFolder(App.SiteUrl), strRelated));
-            File.WriteAllText(Path.Combine(Places.SiteFolder(App.SiteUrl), strRelated, "acme.txt"), "");
-            XElement web = SideStore.Read();
-            XElement list = SideStore.Json("{'Folder':'" + strRelated + "','Id':'" + related + "','Title':'" + strRelated + "','Versioning':true," +
-                "'Fields':[{'Name':'CustName','Title':'Customer Name','Type':'Text'}],'NextId':8,'Items':[{'Id':7,'Path':'acme.txt','Major':1,'Values':{'CustName':'Acme'}}]}");
-            list.Name = "item";
-            web.Element("Lists").Add(list);
-            SideStore.Write(web);
+            NewList(m_strLib + "Customers", related, "'Fields':[{'Name':'CustName','Title':'Customer Name','Type':'Text'}],'NextId':8," +
+                "'Items':[{'Id':7,'Path':'acme.txt','Major':1,'Values':{'CustName':'Acme'}}]", "acme.txt");
             NewLibrary("'Fields':[{'Name':'Customer','Type':'Lookup','LookupList':'" + related + "','LookupField':'CustName'}]", "a.txt");
             MigratorListView docs = Open(m_strLib);
             using (new Dialogs(form =>
@@ -404,17 +397,24 @@ namespace Migrator.Tests
         /// <summary>Makes this test's library with the given files; settings, when given, go into its side-store record.</summary>
         private void NewLibrary(string strSettings, params string[] files)
         {
-            Directory.CreateDirectory(LibFolder);
+            NewList(m_strLib, Guid.NewGuid(), strSettings, files);
+        }
+
+        /// <summary>Makes a library of the site in the folder, with the given files; settings, when given, go into its side-store record.</summary>
+        private static void NewList(string strFolder, Guid id, string strSettings, params string[] files)
+        {
+            string folder = Path.Combine(Places.SiteFolder(App.SiteUrl), strFolder);
+            Directory.CreateDirectory(folder);
             foreach (string file in files)
             {
-                string path = Path.Combine(LibFolder, file);
+                string path = Path.Combine(folder, file);
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllText(path, "content of " + file);
             }
             if (strSettings == null)
                 return;
             XElement web = SideStore.Read();
-            XElement library = SideStore.Json("{'Folder':'" + m_strLib + "','Id':'" + Guid.NewGuid() + "','Title':'" + m_strLib + "','Versioning':true," + strSettings + "}");
+            XElement library = SideStore.Json("{'Folder':'" + strFolder + "','Id':'" + id + "','Title':'" + strFolder + "','Versioning':true," + strSettings + "}");
             library.Name = "item";
             web.Element("Lists").Add(library);
             SideStore.Write(web);
